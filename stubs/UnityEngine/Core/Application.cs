@@ -1,0 +1,93 @@
+// Engine stand-in: Application (paths, platform, user authorization) and its enums.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WP8Player = 20
+	}
+
+	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+
+	public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+
+	public static class Application
+	{
+		static string data, persistent, cache;
+		static readonly HashSet<UserAuthorization> granted = new HashSet<UserAuthorization>();
+
+		// The game's folder: the directory named 001_Evrerel beside (or above) the running binaries.
+		public static string dataPath
+		{
+			get
+			{
+				if (data == null)
+				{
+					for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+						if (Directory.Exists(Path.Combine(d.FullName, "001_Evrerel"))) { data = Path.Combine(d.FullName, "001_Evrerel"); break; }
+					if (data == null) data = AppContext.BaseDirectory;
+				}
+				return data;
+			}
+		}
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (persistent == null) persistent = Path.Combine(Path.GetTempPath(), "EvrerelPersistent-" + Environment.ProcessId);
+				Directory.CreateDirectory(persistent);
+				return persistent;
+			}
+			internal set { persistent = value; }
+		}
+
+		public static string temporaryCachePath
+		{
+			get
+			{
+				if (cache == null) cache = Path.Combine(Path.GetTempPath(), "EvrerelCache-" + Environment.ProcessId);
+				Directory.CreateDirectory(cache);
+				return cache;
+			}
+		}
+
+		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
+		public static string identifier { get { return "com.example.skyviewer"; } }
+		public static string bundleIdentifier { get { return identifier; } }
+		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
+		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+		internal static bool quitRequested;
+
+		public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
+		{
+			var op = new AsyncOperation();
+			op.progress = 1f;
+			op.isDone = true;
+			return op;
+		}
+
+		public static bool HasUserAuthorization(UserAuthorization mode) { return granted.Contains(mode); }
+
+		public static void Quit() { quitRequested = true; }
+
+		internal static void SetAuthorization(UserAuthorization mode, bool value)
+		{
+			if (value) granted.Add(mode); else granted.Remove(mode);
+		}
+
+		internal static void Reset()
+		{
+			granted.Clear();
+			quitRequested = false;
+			targetFrameRate = -1;
+			backgroundLoadingPriority = ThreadPriority.BelowNormal;
+			platform = RuntimePlatform.Android;
+		}
+	}
+}

@@ -1,0 +1,84 @@
+// Engine stand-in: UnityEngine.Component, Behaviour and MonoBehaviour (coroutines).
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject m_gameObject;
+		internal bool awoken, started;
+
+		public GameObject gameObject { get { return m_gameObject; } }
+		public Transform transform { get { return m_gameObject.m_transform; } }
+		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+
+		internal override string GetName() { return (object)m_gameObject == null ? base.GetName() : m_gameObject.name; }
+		internal override void SetName(string value) { if ((object)m_gameObject == null) base.SetName(value); else m_gameObject.name = value; }
+
+		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
+		public Component GetComponent(System.Type type) { return m_gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
+
+		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
+		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool m_enabled = true;
+
+		public bool enabled
+		{
+			get { return m_enabled; }
+			set
+			{
+				if (m_enabled == value) return;
+				m_enabled = value;
+				if (awoken && !destroyed && m_gameObject.activeInHierarchy) World.Call(this, value ? "OnEnable" : "OnDisable");
+			}
+		}
+
+		public bool isActiveAndEnabled { get { return m_enabled && !destroyed && m_gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
+			if (destroyed || !m_gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+				return null;
+			}
+			var co = new Coroutine(this, routine);
+			World.coroutines.Add(co);
+			co.Step();
+			return co;
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null && routine.owner == this) routine.done = true;
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine co in World.coroutines) if (co.owner == this && co.routine == routine) co.done = true;
+		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine co in World.coroutines) if ((object)co.owner == this) co.done = true;
+		}
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+}

@@ -1,0 +1,72 @@
+// Engine stand-in: UnityEngine.SceneManagement; scenes are builders the host registers by name.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single, Additive }
+
+	public static class SceneManager
+	{
+		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		static readonly List<KeyValuePair<AsyncOperation, Action>> loads = new List<KeyValuePair<AsyncOperation, Action>>();
+
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		{
+			if (!Known(sceneName)) return null;
+			var op = new AsyncOperation();
+			loads.Add(new KeyValuePair<AsyncOperation, Action>(op, delegate { Build(sceneName, mode); }));
+			return op;
+		}
+
+		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+
+		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		{
+			if (Known(sceneName)) Build(sceneName, mode);
+		}
+
+		static bool Known(string sceneName)
+		{
+			if (sceneName != null && scenes.ContainsKey(sceneName)) return true;
+			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+			return false;
+		}
+
+		static void Build(string sceneName, LoadSceneMode mode)
+		{
+			if (mode == LoadSceneMode.Single)
+				foreach (GameObject g in World.objects.ToArray())
+					if (!g.destroyed && (object)g.transform.m_parent == null && !g.dontDestroy) World.DestroyNow(g, true);
+			World.Suspend();
+			try { scenes[sceneName](); }
+			catch (Exception e) { Debug.LogError(e.ToString()); }
+			finally { World.Resume(); }
+		}
+
+		// Once per frame: progress rises 0.3 a frame up to 0.9, then the scene is built and the operation is done.
+		internal static void Step()
+		{
+			foreach (var load in loads.ToArray())
+			{
+				AsyncOperation op = load.Key;
+				if (op.progress < 0.9f) op.progress = Math.Min(0.9f, op.progress + 0.3f);
+				else if (op.allowSceneActivation)
+				{
+					loads.Remove(load);
+					load.Value();
+					op.progress = 1f;
+					op.isDone = true;
+				}
+			}
+		}
+
+		internal static void Reset()
+		{
+			scenes.Clear();
+			loads.Clear();
+		}
+	}
+}

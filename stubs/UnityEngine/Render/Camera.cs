@@ -1,0 +1,150 @@
+// Engine stand-in: Camera with real projection math (view space right-handed, -z forward); Render draws nothing.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		float? customAspect;
+		Matrix4x4? customProjection;
+		RenderTexture target;
+		internal RenderBuffer? targetColor, targetDepth;
+
+		public float fieldOfView { get; set; } = 60f;
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public bool orthographic { get; set; }
+		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
+		public float orthographicSize { get; set; } = 5f;
+		public float depth { get; set; }
+		public int cullingMask { get; set; } = -1;
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0.02f);
+		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public int renderCount { get; private set; }
+
+		public RenderTexture targetTexture
+		{
+			get { return target; }
+			set { target = value; targetColor = targetDepth = null; }
+		}
+
+		// The first enabled camera tagged "MainCamera".
+		public static Camera main { get { return Live().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
+
+		// Enabled cameras of active objects, by depth.
+		public static Camera[] allCameras { get { return Live().OrderBy(c => c.depth).ToArray(); } }
+
+		static System.Collections.Generic.IEnumerable<Camera> Live()
+		{
+			return FindAll<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy);
+		}
+
+		public Rect pixelRect
+		{
+			get
+			{
+				float w = target != null ? target.width : Screen.width, h = target != null ? target.height : Screen.height;
+				Rect r = rect;
+				return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
+			}
+			set
+			{
+				float w = target != null ? target.width : Screen.width, h = target != null ? target.height : Screen.height;
+				rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
+			}
+		}
+
+		public int pixelWidth { get { return (int)Math.Round(pixelRect.width); } }
+		public int pixelHeight { get { return (int)Math.Round(pixelRect.height); } }
+
+		public float aspect
+		{
+			get { return customAspect ?? (pixelHeight > 0 ? pixelWidth / (float)pixelHeight : 1f); }
+			set { customAspect = value; }
+		}
+
+		public void ResetAspect() { customAspect = null; }
+
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (customProjection.HasValue)
+					return customProjection.Value;
+				if (!orthographic)
+					return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
+				float s = orthographicSize, a = aspect;
+				return Matrix4x4.Ortho(-s * a, s * a, -s, s, nearClipPlane, farClipPlane);
+			}
+			set { customProjection = value; }
+		}
+
+		public void ResetProjectionMatrix() { customProjection = null; }
+
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get
+			{
+				Matrix4x4 m = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
+				for (int j = 0; j < 4; j++)
+					m[2, j] = -m[2, j];
+				return m;
+			}
+		}
+
+		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 v = worldToCameraMatrix.MultiplyPoint(position);
+			Vector4 c = projectionMatrix * new Vector4(v.x, v.y, v.z, 1f);
+			return new Vector3((c.x / c.w + 1f) * 0.5f, (c.y / c.w + 1f) * 0.5f, -v.z);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			Vector3 n = projectionMatrix.inverse.MultiplyPoint(new Vector3(position.x * 2f - 1f, position.y * 2f - 1f, -1f));
+			Vector3 v = orthographic ? new Vector3(n.x, n.y, -position.z) : n * (position.z / -n.z);
+			return cameraToWorldMatrix.MultiplyPoint(v);
+		}
+
+		public Vector3 ViewportToScreenPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+
+		public void Render() { renderCount++; }
+
+		public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer)
+		{
+			targetColor = colorBuffer;
+			targetDepth = depthBuffer;
+		}
+
+		// Copies the settings, the transform's position and rotation, and the layer, as the engine does.
+		public void CopyFrom(Camera other)
+		{
+			fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane;
+			orthographic = other.orthographic; orthographicSize = other.orthographicSize; depth = other.depth;
+			cullingMask = other.cullingMask; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor;
+			rect = other.rect; target = other.target; targetColor = other.targetColor; targetDepth = other.targetDepth;
+			customAspect = other.customAspect; customProjection = other.customProjection;
+			transform.position = other.transform.position;
+			transform.rotation = other.transform.rotation;
+			gameObject.layer = other.gameObject.layer;
+		}
+	}
+}

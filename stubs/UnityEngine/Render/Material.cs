@@ -1,0 +1,115 @@
+// Engine stand-in: Material and Shader; they keep their properties and keywords, nothing is drawn.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+		static readonly HashSet<string> keywords = new HashSet<string>();
+		static readonly Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
+
+		public bool isSupported { get { return true; } }
+
+		public static Shader Find(string name)
+		{
+			Shader s;
+			if (!found.TryGetValue(name, out s))
+				found[name] = s = new Shader { name = name };
+			return s;
+		}
+
+		public static int PropertyToID(string name)
+		{
+			int id;
+			if (!ids.TryGetValue(name, out id))
+				ids[name] = id = ids.Count + 1;
+			return id;
+		}
+
+		public static void EnableKeyword(string keyword) { keywords.Add(keyword); }
+		public static void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+		public static bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+		public static void SetGlobalTexture(string name, Texture value) { globalTextures[name] = value; }
+		public static Texture GetGlobalTexture(string name) { Texture t; globalTextures.TryGetValue(name, out t); return t; }
+
+		internal static void ResetState()
+		{
+			found.Clear();
+			keywords.Clear();
+			globalTextures.Clear();
+		}
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+		readonly Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
+		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+		readonly HashSet<string> keywords = new HashSet<string>();
+		internal Renderer owner;
+
+		public Material(Shader shader) { this.shader = shader; name = ""; }
+		public Material(Material source)
+		{
+			name = source.name;
+			CopyPropertiesFromMaterial(source);
+		}
+
+		public Shader shader { get; set; }
+		public int renderQueue { get; set; }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+		public string[] shaderKeywords { get { return keywords.ToArray(); } set { keywords.Clear(); keywords.UnionWith(value ?? new string[0]); } }
+
+		public void SetColor(string name, Color value) { colors[name] = value; }
+		public Color GetColor(string name) { Color c; colors.TryGetValue(name, out c); return c; }
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) { float f; floats.TryGetValue(name, out f); return f; }
+		public void SetTexture(string name, Texture value) { textures[name] = value; }
+		public Texture GetTexture(string name) { Texture t; textures.TryGetValue(name, out t); return t; }
+		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
+		public Vector4 GetVector(string name) { Vector4 v; vectors.TryGetValue(name, out v); return v; }
+		public void SetMatrix(string name, Matrix4x4 value) { matrices[name] = value; }
+		public Matrix4x4 GetMatrix(string name) { Matrix4x4 m; return matrices.TryGetValue(name, out m) ? m : Matrix4x4.identity; }
+		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
+		public Vector2 GetTextureOffset(string name) { Vector2 v; offsets.TryGetValue(name, out v); return v; }
+		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
+		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : Vector2.one; }
+		public bool SetPass(int pass) { return true; }
+
+		public bool HasProperty(string name)
+		{
+			return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name) || vectors.ContainsKey(name) || matrices.ContainsKey(name);
+		}
+
+		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+
+		public void CopyPropertiesFromMaterial(Material mat)
+		{
+			shader = mat.shader;
+			renderQueue = mat.renderQueue;
+			Copy(mat.colors, colors); Copy(mat.floats, floats); Copy(mat.textures, textures); Copy(mat.vectors, vectors);
+			Copy(mat.matrices, matrices); Copy(mat.offsets, offsets); Copy(mat.scales, scales);
+			keywords.Clear();
+			keywords.UnionWith(mat.keywords);
+		}
+
+		static void Copy<T>(Dictionary<string, T> from, Dictionary<string, T> to)
+		{
+			to.Clear();
+			foreach (var kv in from)
+				to[kv.Key] = kv.Value;
+		}
+	}
+}
