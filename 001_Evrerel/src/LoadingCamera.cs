@@ -1,5 +1,4 @@
 using System;
-using Evrerel.AssetManagement;
 using Evrerel.Interface;
 using UnityEngine;
 
@@ -58,7 +57,7 @@ public class LoadingCamera : Evrerel.Interface.Control
 		this.message.SetActive(true);
 		// The width fits the shorter screen side in layout units, minus the message borders, so
 		// the text fits in either orientation.
-		this.message.SetExpectedWidth(Math.Min(Screen.width, Screen.height) / this.PixelScale - this.message.BorderMin.x - this.message.BorderMax.x);
+		this.message.SetExpectedWidth(Math.Min(Screen.width, Screen.height) / PixelScale - this.message.BorderMin.x - this.message.BorderMax.x);
 		this.Layout(null);
 	}
 
@@ -77,7 +76,7 @@ public class LoadingCamera : Evrerel.Interface.Control
 		this.loadingCamera.transform.position = new Vector3(0, 0, -100);
 
 		// This is recomputed every frame, so the message follows screen size changes.
-		this.message.SetExpectedWidth(Math.Min(Screen.width, Screen.height) / this.PixelScale - this.message.BorderMin.x - this.message.BorderMax.x);
+		this.message.SetExpectedWidth(Math.Min(Screen.width, Screen.height) / PixelScale - this.message.BorderMin.x - this.message.BorderMax.x);
 		this.Layout(null);
 
 		this.UpdateTimer();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Evrerel.Interface;
 
 /// <summary>
 /// Routes mouse and touch input to registered controls. All state is static, so only one pointer

@@ -99,7 +99,7 @@ namespace Evrerel.Interface {
 			set {
 				if (imageMode != value) {
 					imageMode = value;
-					Layout(parent);
+					Layout(get_parent());
 				}
 			}
 		}
@@ -112,7 +112,7 @@ namespace Evrerel.Interface {
 			set {
 				if (imageSize != value) {
 					imageSize = value;
-					Layout(parent);
+					Layout(get_parent());
 				}
 			}
 		}

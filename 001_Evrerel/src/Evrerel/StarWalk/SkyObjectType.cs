@@ -17,6 +17,7 @@ namespace Evrerel.StarWalk
 		Satellite,
 		Asteroid,
 		Dwarf,
-		Comet
+		Comet,
+		SearchObject
 	}
 }

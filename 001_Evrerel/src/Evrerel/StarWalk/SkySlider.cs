@@ -1,6 +1,5 @@
 using UnityEngine;
 using Evrerel.Interface;
-using Evrerel.InterfaceImpl;
 
 #pragma warning disable 649
 

@@ -1,0 +1,10 @@
+namespace Evrerel
+{
+	public static class Dispatcher
+	{
+		public static void Add(System.Action action)
+		{
+			throw new System.NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace Evrerel.StarWalk
+{
+	public class SelectedObject
+	{
+		public SkyObjectType type;
+		public int number;
+
+		public bool IsType(SkyObjectType t)
+		{
+			throw new System.NotImplementedException();
+		}
+	}
+}

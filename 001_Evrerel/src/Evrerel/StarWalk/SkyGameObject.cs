@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Evrerel.StarWalk
+{
+	public abstract class SkyGameObject : MonoBehaviour
+	{
+		public abstract SkyObject SkyObject { get; }
+	}
+}

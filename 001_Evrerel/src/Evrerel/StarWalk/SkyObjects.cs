@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Evrerel.StarWalk
+{
+	public class SkyObjects
+	{
+		public List<Constellation> constellations;
+		public List<DeepSpaceObject> deepSpaceObjects;
+	}
+}

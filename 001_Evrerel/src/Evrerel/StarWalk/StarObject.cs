@@ -1,0 +1,7 @@
+namespace Evrerel.StarWalk
+{
+	public class StarObject
+	{
+		public float bv;
+	}
+}

@@ -1,0 +1,7 @@
+public static class Localization
+{
+	public static string Localize(string key)
+	{
+		throw new System.NotImplementedException();
+	}
+}
