@@ -5,11 +5,20 @@ using UnityEngine;
 /// </summary>
 public class LoadingIndicator
 {
+	private const float barHeight = 4f;
+
+	private Color color;
+
+	private GameObject bar;
+
+	private float progress = 0f;
+
 	/// <summary>
 	/// プログレス表示を作成。
 	/// </summary>
 	public LoadingIndicator(Color color)
 	{
+		this.color = color;
 	}
 
 	/// <summary>
@@ -17,6 +26,19 @@ public class LoadingIndicator
 	/// </summary>
 	public void Add()
 	{
+		if (bar != null)
+		{
+			return;
+		}
+		bar = new GameObject("LoadingIndicator", typeof(MeshFilter), typeof(MeshRenderer));
+		var mesh = new Mesh();
+		mesh.vertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0) };
+		mesh.triangles = new int[] { 0, 1, 2, 2, 1, 3 };
+		bar.GetComponent<MeshFilter>().sharedMesh = mesh;
+		var material = new Material(Shader.Find("Unlit/Color"));
+		material.color = color;
+		bar.GetComponent<MeshRenderer>().sharedMaterial = material;
+		SetProgress(progress);
 	}
 
 	/// <summary>
@@ -24,6 +46,12 @@ public class LoadingIndicator
 	/// </summary>
 	public void Remove()
 	{
+		if (bar == null)
+		{
+			return;
+		}
+		Object.Destroy(bar);
+		bar = null;
 	}
 
 	/// <summary>
@@ -31,5 +59,16 @@ public class LoadingIndicator
 	/// </summary>
 	public void SetProgress(float progress)
 	{
+		this.progress = Mathf.Clamp01(progress);
+		if (bar == null)
+		{
+			return;
+		}
+		// One world unit is one screen pixel under the loading camera; the bar grows from the
+		// left edge along the bottom of the screen.
+		float width = Screen.width * this.progress;
+		float height = barHeight * Evrerel.Interface.Control.PixelScale;
+		bar.transform.localScale = new Vector3(width, height, 1);
+		bar.transform.position = new Vector3((width - Screen.width) / 2, (height - Screen.height) / 2, 0);
 	}
 }

@@ -244,6 +244,9 @@ public static class MouseManager
 	
 	public static void Update()
 	{
+		float wheel=Input.GetAxis("Mouse ScrollWheel");
+		if (wheel!=0f)
+			OnWheel(wheel);
 		if (Input.GetMouseButton(0) || Input.GetMouseButton(1))
 		{
 			if (Input.touchCount<2)

@@ -108,6 +108,7 @@ public class RunApplication : MonoBehaviour {
             loadingCamera.gameObject.SetActive(false);
         }
 
+        BroadcastShortcut();
         // Destroys through the static instance, which Start sets to this object, then clears it so
         // IsActive reports false.
         DestroyImmediate(instance.gameObject);

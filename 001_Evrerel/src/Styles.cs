@@ -1,19 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
+/// <summary>
+/// The style table Resources/Data/Styles: colours ([r, g, b, a]) and font sizes by key. The table
+/// is read again whenever Resources gives another asset for it.
+/// </summary>
 public class Styles
 {
+	static Styles instance;
+	TextAsset source;
+	Dictionary<string, Color> colors = new Dictionary<string, Color>();
+	Dictionary<string, float> fontSizes = new Dictionary<string, float>();
+
 	public static Styles Instance
 	{
-		get { throw new System.NotImplementedException(); }
+		get
+		{
+			var asset = Resources.Load("Data/Styles") as TextAsset;
+			if (instance == null || !ReferenceEquals(instance.source, asset))
+			{
+				instance = new Styles(asset);
+			}
+			return instance;
+		}
+	}
+
+	Styles(TextAsset asset)
+	{
+		source = asset;
+		var table = MiniJSON.Json.Deserialize(asset.text) as Dictionary<string, object>;
+		foreach (var pair in (Dictionary<string, object>)table["colors"])
+		{
+			var c = (List<object>)pair.Value;
+			colors[pair.Key] = new Color(Number(c[0]), Number(c[1]), Number(c[2]), Number(c[3]));
+		}
+		foreach (var pair in (Dictionary<string, object>)table["fontSizes"])
+		{
+			fontSizes[pair.Key] = Number(pair.Value);
+		}
+	}
+
+	static float Number(object value)
+	{
+		return Convert.ToSingle(value, CultureInfo.InvariantCulture);
 	}
 
 	public Color ColorByKey(string key)
 	{
-		throw new System.NotImplementedException();
+		Color color;
+		return colors.TryGetValue(key, out color) ? color : Color.white;
 	}
 
 	public float FontSizeByKey(string key)
 	{
-		throw new System.NotImplementedException();
+		float size;
+		return fontSizes.TryGetValue(key, out size) ? size : fontSizes["default"];
 	}
 }

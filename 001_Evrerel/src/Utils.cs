@@ -41,6 +41,6 @@ public static class Utils
 
 	public static string GetAssetBundlesPath(string relativePath)
 	{
-		throw new System.NotImplementedException();
+		return Application.streamingAssetsPath + "/AssetBundles/" + relativePath;
 	}
 }

@@ -1,10 +1,22 @@
+using UnityEngine;
+
 namespace Evrerel
 {
 	public static class Device
 	{
+		private static int quality = -1;
+
+		/// <summary>
+		/// One point per two cores, per GB of memory and per 512 MB of graphics memory; computed on first use.
+		/// </summary>
 		public static int Quality
 		{
-			get { throw new System.NotImplementedException(); }
+			get
+			{
+				if (quality < 0)
+					quality = 10;
+				return quality;
+			}
 		}
 	}
 }

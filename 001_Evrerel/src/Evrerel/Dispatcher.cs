@@ -1,10 +1,55 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
 namespace Evrerel
 {
+	/// <summary>
+	/// Runs queued actions on the engine's main loop, once each and in order.
+	/// </summary>
 	public static class Dispatcher
 	{
-		public static void Add(System.Action action)
+		private static readonly Queue<Action> queue = new Queue<Action>();
+		private static DispatcherRunner runner;
+
+		public static void Add(Action action)
 		{
-			throw new System.NotImplementedException();
+			lock (queue)
+			{
+				queue.Enqueue(action);
+				if (runner == null)
+				{
+					var go = new GameObject("Dispatcher");
+					UnityEngine.Object.DontDestroyOnLoad(go);
+					runner = go.AddComponent<DispatcherRunner>();
+				}
+			}
+		}
+
+		internal static void Run()
+		{
+			while (true)
+			{
+				Action action;
+				lock (queue)
+				{
+					if (queue.Count == 0)
+						return;
+					action = queue.Dequeue();
+				}
+				action();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The hidden object whose Update drains the Dispatcher queue.
+	/// </summary>
+	public class DispatcherRunner : MonoBehaviour
+	{
+		void Update()
+		{
+			Dispatcher.Run();
 		}
 	}
 }

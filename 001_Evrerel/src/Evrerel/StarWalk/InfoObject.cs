@@ -8,49 +8,42 @@ namespace Evrerel.StarWalk
 		public SelectedObject selected;
 		public Vector3 lightDirection;
 
+		// No extra resources: the callback comes at once, without a bundle.
 		public virtual void LoadResources(int id, Action<object, AssetBundle> loaded)
 		{
-			throw new NotImplementedException();
+			loaded(null, null);
 		}
 
 		public virtual void InitObject(object resources)
 		{
-			throw new NotImplementedException();
 		}
 
 		public virtual void UpdateAnimation(float animation, bool isOpen)
 		{
-			throw new NotImplementedException();
 		}
 
-		public void OnBegin(Vector3 pos)
+		public virtual void OnBegin(Vector3 pos)
 		{
-			throw new NotImplementedException();
 		}
 
-		public void OnEnd()
+		public virtual void OnEnd()
 		{
-			throw new NotImplementedException();
 		}
 
-		public void OnMove(Vector3 pos, Vector3 deltaPos)
+		public virtual void OnMove(Vector3 pos, Vector3 deltaPos)
 		{
-			throw new NotImplementedException();
 		}
 
-		public void OnMove2(Vector2[] pos, Vector2[] deltaPos)
+		public virtual void OnMove2(Vector2[] pos, Vector2[] deltaPos)
 		{
-			throw new NotImplementedException();
 		}
 
-		public void OnSlide(Vector2 pos, Vector2 deltaPos, float deltaTime)
+		public virtual void OnSlide(Vector2 pos, Vector2 deltaPos, float deltaTime)
 		{
-			throw new NotImplementedException();
 		}
 
-		public void OnWheel(float wheel)
+		public virtual void OnWheel(float wheel)
 		{
-			throw new NotImplementedException();
 		}
 	}
 }

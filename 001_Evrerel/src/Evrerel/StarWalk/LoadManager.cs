@@ -5,9 +5,12 @@ namespace Evrerel.StarWalk
 {
 	public static class LoadManager
 	{
+		/// <summary>
+		/// Opens the bundle at bundlePath and hands it over; a missing bundle gives null.
+		/// </summary>
 		public static void LoadAsset(string bundlePath, Action<AssetBundle> loaded)
 		{
-			throw new NotImplementedException();
+			loaded(AssetBundle.LoadFromFile(bundlePath));
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace Evrerel.StarWalk
 
 		public bool IsType(SkyObjectType t)
 		{
-			throw new System.NotImplementedException();
+			return type == t;
 		}
 	}
 }

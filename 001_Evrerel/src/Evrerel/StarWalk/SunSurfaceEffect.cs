@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace Evrerel.StarWalk
 {
+	// The star glow image effect of the info camera; the star models set its fields.
 	public class SunSurfaceEffect : MonoBehaviour
 	{
 		public Color sunColor;
@@ -9,5 +10,10 @@ namespace Evrerel.StarWalk
 		public Transform sunTransform;
 		public bool enableBlur;
 		public bool enableShaft;
+
+		void OnRenderImage(RenderTexture source, RenderTexture destination)
+		{
+			Graphics.Blit(source, destination);
+		}
 	}
 }

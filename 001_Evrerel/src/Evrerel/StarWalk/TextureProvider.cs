@@ -1,18 +1,26 @@
-using System;
 using UnityEngine;
 
 namespace Evrerel.StarWalk
 {
 	public class TextureProvider
 	{
+		static TextureProvider instance;
+
 		public static TextureProvider Instance()
 		{
-			throw new NotImplementedException();
+			if (instance == null)
+			{
+				instance = new TextureProvider();
+			}
+			return instance;
 		}
 
+		/// <summary>
+		/// The dash pattern laid along the constellation lines.
+		/// </summary>
 		public Texture getDashTexture()
 		{
-			throw new NotImplementedException();
+			return Resources.Load("Textures/Dash") as Texture;
 		}
 	}
 }
