@@ -9,7 +9,7 @@ public static partial class GameHost
 		foreach (string s in new[] { "Solid", "Bump", "Clouds", "BumpClouds" })
 			EngineHost.RegisterAsset("Shaders/" + s, Shader.Find("Planets/" + s));
 		// Mercury has neither bump nor clouds, Mars bump only, Venus clouds only, Earth both.
-		foreach (string s in new[] { "Sun", "Mercury", "Venus", "Earth", "Moon", "Mars", "Jupiter", "Saturn", "Uranus", "Neptune" })
+		foreach (string s in new[] { "Sun", "Mercury", "Venus", "Earth", "Mars", "Jupiter", "Saturn", "Uranus", "Neptune" })
 			Blank("Textures/Planets/Main/" + s);
 		Blank("Textures/Planets/Bump/Earth");
 		Blank("Textures/Planets/Bump/Mars");

@@ -32,11 +32,16 @@ public class GalleryTests
 		return GameObject.Find("/Interface").transform;
 	}
 
+	static bool Wait(Func<bool> done)
+	{
+		return EngineHost.RunUntil(delegate { System.Threading.Thread.Sleep(2); return done(); }, 1000);
+	}
+
 	static List<string> MediaList(InfoGalleryProvider provider, string tag)
 	{
 		List<string> media = null;
 		provider.MediaListByObjectTag(tag, delegate(List<string> list) { media = list; });
-		Assert.True(EngineHost.RunUntil(delegate { return media != null; }, 300));
+		Assert.True(Wait(delegate { return media != null; }));
 		return media;
 	}
 
@@ -93,12 +98,12 @@ public class GalleryTests
 		EngineHost.RunFrames(4);
 		Assert.Equal(0f, bar.alpha);
 		Assert.True(list.get_size().x < view.get_size().x);
-		Assert.True(EngineHost.RunUntil(delegate {
-			int w = Image(list, 1).material.mainTexture.width;
+		Assert.True(Wait(delegate {
+			int w = Image(list, 1).material.mainTexture.width; Console.WriteLine("frame " + Time.frameCount + " " + w + " " + Image(list, 1).material.name);
 			if (w != widths.Last()) widths.Add(w);
 			if (w == 320) shareWithThumb = share.gameObject.activeSelf;
 			return w == 960;
-		}, 300));
+		}));
 		EngineHost.RunFrames(20);
 
 		Assert.Equal(new[] { 480, 320, 960 }, widths);

@@ -14,7 +14,7 @@ namespace Evrerel
 			get
 			{
 				if (quality < 0)
-					quality = 10;
+					quality = SystemInfo.processorCount / 2 + SystemInfo.systemMemorySize / 1024 + SystemInfo.graphicsMemorySize / 512;
 				return quality;
 			}
 		}

@@ -1,0 +1,233 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Evrerel.StarWalk;
+using UnityEngine;
+using Xunit;
+
+public class DetailModeTests
+{
+	InfoViewer viewer;
+	SelectionScript selection;
+	SkyViewerScript sky;
+	Camera infoCamera;
+
+	void Scene()
+	{
+		GameHost.Setup();
+		SkyCore.navigator = new Navigator { julianDate = 2451545.0 };
+		GameHost.BuildSky();
+		EngineHost.Frame();
+		viewer = Object.FindObjectOfType<InfoViewer>();
+		selection = GameObject.Find("/Selection").GetComponent<SelectionScript>();
+		sky = GameObject.Find("/SkyViewer").GetComponent<SkyViewerScript>();
+		infoCamera = viewer.infoCamera;
+	}
+
+	// Selects obj, shows it and runs frames until its model has faded in.
+	T Open<T>(SkyObject obj) where T : InfoModelObject
+	{
+		selection.Select(obj);
+		viewer.Show();
+		T model = null;
+		EngineHost.RunUntil(delegate
+		{
+			model = viewer.GetComponentInChildren<T>();
+			return model != null && Alpha(model) == 1;
+		}, 200);
+		Assert.NotNull(model);
+		Assert.Equal(obj.type.ToString(), model.name);
+		return model;
+	}
+
+	static float Alpha(InfoObject model)
+	{
+		return model.GetComponentInChildren<Renderer>().material.GetFloat("_Alpha");
+	}
+
+	// Hides and runs frames until the zoom-out has ended.
+	void Close(float scale)
+	{
+		viewer.Hide();
+		Assert.True(EngineHost.RunUntil(delegate { return !States.isInfoMode && Mathf.Abs(sky.Scale - scale) < 1e-4f; }, 200));
+		EngineHost.Frame();
+		Assert.Null(viewer.GetComponentInChildren<InfoObject>());
+	}
+
+	AssetBundle Bundle()
+	{
+		return (AssetBundle)typeof(InfoViewer).GetField("bundle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
+	}
+
+	[Fact]
+	public void PlanetShowZoomsFadesInAndHideRestores()
+	{
+		Scene();
+		var mars = ObjectsDB.GetPlanet("Mars");
+		var hud = GameObject.Find("/HudCamera").GetComponent<Camera>();
+		var flare = GameObject.Find("/FlareCamera");
+		var mark = GameObject.Find("/Selection").transform.Find("Mark").gameObject;
+		var effects = CamerasEffectsManager.Instance;
+		float scale = sky.Scale;
+
+		selection.Select(mars);
+		viewer.Show();
+		Assert.True(EngineHost.RunUntil(delegate { return States.isInfoMode; }, 100));
+		Assert.Equal(mars.InfoScale, sky.Scale, 4);
+		Assert.True(Vector3.Angle(sky.ObserverDirection, (Vector3)mars.direction) < 0.01f);
+
+		var planet = Open<PlanetInfoObject>(mars);
+		Assert.Equal(LayerMask.NameToLayer("Info"), planet.surface.layer);
+		Assert.Equal("Planets/Bump", planet.surface.GetComponent<Renderer>().material.shader.name);
+		Assert.True(Vector3.Angle(planet.baseRotation * (Vector3)mars.direction, Vector3.forward) < 0.1f);
+		Assert.True(Vector3.Angle(planet.lightDirection, -(Vector3)mars.position) < 0.1f);
+		Assert.True(Vector3.Angle(planet.transform.position - infoCamera.transform.position, viewer.transform.forward) < 0.1f);
+		Assert.False(sky.CamerasActive || hud.gameObject.activeSelf || flare.activeSelf || mark.activeSelf);
+		Assert.True(infoCamera.gameObject.activeSelf && viewer.infoLight.activeSelf);
+		Assert.Contains(infoCamera, effects.mainCameras);
+		Assert.DoesNotContain(hud, effects.mainCameras);
+
+		var material = planet.surface.GetComponent<Renderer>().material;
+		Close(scale);
+		Assert.Equal(0, material.GetFloat("_Alpha"));
+		Assert.True(sky.CamerasActive && hud.gameObject.activeSelf && flare.activeSelf && mark.activeSelf);
+		Assert.False(infoCamera.gameObject.activeSelf || viewer.infoLight.activeSelf);
+		Assert.Contains(hud, effects.mainCameras);
+		Assert.DoesNotContain(infoCamera, effects.mainCameras);
+		Assert.True(selection.UnselectWhenOffscreen);
+	}
+
+	[Fact]
+	public void StarModelIsTintedFromBVAndSpins()
+	{
+		Scene();
+		var betelgeuse = ObjectsDB.GetStarObject(1);
+		var star = Open<StarInfoObject>(betelgeuse);
+		var color = SkyUtils.ColorFromBV(betelgeuse.bv);
+		Assert.Equal(color, star.transform.Find("Star(Clone)/Surface").GetComponent<Renderer>().material.GetColor("_Color"));
+		var effect = infoCamera.GetComponent<SunSurfaceEffect>();
+		Assert.True(effect.enabled && effect.enableShaft && !effect.enableBlur);
+		Assert.Equal(color, effect.sunColor);
+		Assert.Equal(77f / 255f, effect.glowTint.a, 4);
+		Assert.Same(star.transform, effect.sunTransform);
+		var rotation = star.objectRotation;
+		EngineHost.RunFrames(30);
+		Assert.Equal(2f, Quaternion.Angle(rotation, star.objectRotation), 1);
+
+		var bundle = Bundle();
+		Assert.NotNull(bundle.LoadAsset("Star"));
+		Close(0.3f);
+		Assert.Null(bundle.LoadAsset("Star"));
+		Assert.False(effect.enabled);
+	}
+
+	[Fact]
+	public void SunModelHasItsFixedColourAndBlur()
+	{
+		Scene();
+		var sun = Open<SunInfoObject>(ObjectsDB.GetPlanet("Sun"));
+		var effect = infoCamera.GetComponent<SunSurfaceEffect>();
+		var color = new Color(1f, 173f / 255f, 82f / 255f, 70f / 255f);
+		Assert.Equal(color, effect.sunColor);
+		Assert.Equal(color, effect.glowTint);
+		Assert.True(effect.enabled && effect.enableBlur && effect.enableShaft);
+		Assert.Equal(1.5f, sun.beginScale);
+		Assert.NotNull(sun.transform.Find("Sun(Clone)/Surface"));
+	}
+
+	[Fact]
+	public void SatelliteModelTakesItsRotationAndTripleScale()
+	{
+		Scene();
+		var hst = ObjectsDB.GetSatellite(20580);
+		var satellite = Open<SatelliteInfoObject>(hst);
+		Assert.Equal(new Quaternion(0, 0.7071068f, 0, 0.7071068f), satellite.baseRotation);
+		Assert.Equal(1.8f, satellite.baseScale, 4);
+		Assert.Equal(0.18f, satellite.beginScale, 4);
+		Assert.Equal(1.8f, satellite.scale, 4);
+		Assert.NotNull(satellite.transform.Find("Hubble(Clone)"));
+	}
+
+	[Fact]
+	public void UnknownSatelliteGetsDefaultModel()
+	{
+		Scene();
+		var unknown = new SatelliteObject(new Dictionary<string, object>
+		{
+			{ "id", 999.0 }, { "rotation", new List<object> { 0.0, 0.0, 0.0, 1.0 } }, { "period", 90.0 }, { "altitude", 500.0 }
+		});
+		var satellite = Open<SatelliteInfoObject>(unknown);
+		Assert.NotNull(satellite.transform.Find("DefaultSatellite(Clone)"));
+		Assert.Equal(new Quaternion(-0.3f, -0.9f, -0.2f, 0.3f), satellite.baseRotation);
+		Assert.Equal(1f, satellite.baseScale);
+		Assert.Equal(0.1f, satellite.beginScale, 4);
+	}
+
+	[Fact]
+	public void HideDuringZoomInCancelsIt()
+	{
+		Scene();
+		selection.Select(ObjectsDB.GetStarObject(0));
+		viewer.Show();
+		EngineHost.RunFrames(10);
+		var bundle = Bundle();
+		Assert.NotNull(bundle.LoadAsset("Star"));
+		viewer.Hide();
+		bool opened = false;
+		EngineHost.RunUntil(delegate { opened |= States.isInfoMode; return Mathf.Abs(sky.Scale - 0.3f) < 1e-4f; }, 200);
+		EngineHost.RunFrames(40);
+		Assert.False(opened || States.isInfoMode || infoCamera.gameObject.activeSelf);
+		Assert.Null(viewer.GetComponentInChildren<InfoObject>());
+		Assert.Null(bundle.LoadAsset("Star"));
+		Assert.Equal(0.3f, sky.Scale, 4);
+		Assert.True(sky.CamerasActive && selection.UnselectWhenOffscreen);
+	}
+
+	[Fact]
+	public void ConstellationKeepsTheSkyWithoutModel()
+	{
+		Scene();
+		selection.Select(SkyCore.objects.constellations[0]);
+		viewer.Show();
+		Assert.True(EngineHost.RunUntil(delegate { return States.isInfoMode; }, 100));
+		EngineHost.RunFrames(40);
+		Assert.True(sky.CamerasActive && GameObject.Find("/HudCamera").activeSelf);
+		Assert.False(infoCamera.gameObject.activeSelf);
+		Assert.Null(viewer.GetComponentInChildren<InfoObject>());
+		Close(0.3f);
+	}
+
+	[Fact]
+	public void ColorFromBVRunsFromBlueToRed()
+	{
+		Color blue = SkyUtils.ColorFromBV(-0.3f), white = SkyUtils.ColorFromBV(0), yellow = SkyUtils.ColorFromBV(0.6f), red = SkyUtils.ColorFromBV(2);
+		Assert.Equal(blue, SkyUtils.ColorFromBV(-1));
+		Assert.Equal(red, SkyUtils.ColorFromBV(3));
+		Assert.True(blue.b > blue.g && blue.g > blue.r);
+		Assert.Equal(Color.white, white);
+		Assert.True(yellow.r == 1 && yellow.g > yellow.b && yellow.b < 0.6f);
+		Assert.True(red.r == 1 && red.g < 0.5f && red.b < 0.5f);
+		Assert.Equal(Color.Lerp(white, yellow, 0.5f), SkyUtils.ColorFromBV(0.3f));
+	}
+
+	[Fact]
+	public void PlanetPositionAndSpriteAngle()
+	{
+		Scene();
+		var solar = GameObject.Find("/Sky/Solar").GetComponent<SolarScript>();
+		var mars = solar.GetBaseSolarObject("Mars");
+		Assert.Equal("Mars", mars.Name);
+		// Mars at 2000-01-01 12:00 TT (ecliptic x 1.3907, y -0.0134, z -0.0345 AU) in the equatorial sky frame.
+		Vector3 p = mars.GetPosition(SkyCore.navigator);
+		Assert.True((p - new Vector3(-0.0014f, -0.0370f, 1.3907f)).magnitude < 0.003f, p.ToString());
+		Assert.Equal(0, ((Vector3)solar.GetBaseSolarObject("Sun").GetPosition(SkyCore.navigator)).magnitude);
+
+		// With the zenith at a celestial pole, the sprite's north is the screen's up or down.
+		var saturn = ObjectsDB.GetPlanet("Saturn");
+		SkyCore.navigator.latitude = 90;
+		sky.ObserverDirection = (Vector3)saturn.direction;
+		Assert.Equal(0, solar.GetSolarGameObject(saturn.id).SpriteAngle, 1);
+		SkyCore.navigator.latitude = -90;
+		sky.ObserverDirection = (Vector3)saturn.direction;
+		Assert.Equal(180, Mathf.Abs(solar.GetSolarGameObject(saturn.id).SpriteAngle), 1);
+	}
+}
