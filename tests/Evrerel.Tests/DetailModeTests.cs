@@ -10,24 +10,30 @@ public class DetailModeTests
 	SelectionScript selection;
 	SkyViewerScript sky;
 	Camera infoCamera;
+	float startScale;
 
 	void Scene()
 	{
 		GameHost.Setup();
 		SkyCore.navigator = new Navigator { julianDate = 2451545.0 };
+		States.isInfoMode = false;
 		GameHost.BuildSky();
 		EngineHost.Frame();
 		viewer = Object.FindObjectOfType<InfoViewer>();
 		selection = GameObject.Find("/Selection").GetComponent<SelectionScript>();
 		sky = GameObject.Find("/SkyViewer").GetComponent<SkyViewerScript>();
 		infoCamera = viewer.infoCamera;
+		startScale = sky.Scale;
 	}
 
-	// Selects obj, shows it and runs frames until its model has faded in.
+	// Selects obj, shows it, sees the sky zoom to it, then runs frames until its model has faded in.
 	T Open<T>(SkyObject obj) where T : InfoModelObject
 	{
 		selection.Select(obj);
 		viewer.Show();
+		Assert.True(EngineHost.RunUntil(delegate { return States.isInfoMode; }, 100));
+		Assert.Equal(obj.InfoScale, sky.Scale, 4);
+		Assert.True(Vector3.Angle(sky.ObserverDirection, (Vector3)obj.direction) < 0.01f);
 		T model = null;
 		EngineHost.RunUntil(delegate
 		{
@@ -67,13 +73,6 @@ public class DetailModeTests
 		var flare = GameObject.Find("/FlareCamera");
 		var mark = GameObject.Find("/Selection").transform.Find("Mark").gameObject;
 		var effects = CamerasEffectsManager.Instance;
-		float scale = sky.Scale;
-
-		selection.Select(mars);
-		viewer.Show();
-		Assert.True(EngineHost.RunUntil(delegate { return States.isInfoMode; }, 100));
-		Assert.Equal(mars.InfoScale, sky.Scale, 4);
-		Assert.True(Vector3.Angle(sky.ObserverDirection, (Vector3)mars.direction) < 0.01f);
 
 		var planet = Open<PlanetInfoObject>(mars);
 		Assert.Equal(LayerMask.NameToLayer("Info"), planet.surface.layer);
@@ -87,7 +86,7 @@ public class DetailModeTests
 		Assert.DoesNotContain(hud, effects.mainCameras);
 
 		var material = planet.surface.GetComponent<Renderer>().material;
-		Close(scale);
+		Close(startScale);
 		Assert.Equal(0, material.GetFloat("_Alpha"));
 		Assert.True(sky.CamerasActive && hud.gameObject.activeSelf && flare.activeSelf && mark.activeSelf);
 		Assert.False(infoCamera.gameObject.activeSelf || viewer.infoLight.activeSelf);
@@ -115,7 +114,7 @@ public class DetailModeTests
 
 		var bundle = Bundle();
 		Assert.NotNull(bundle.LoadAsset("Star"));
-		Close(0.3f);
+		Close(startScale);
 		Assert.Null(bundle.LoadAsset("Star"));
 		Assert.False(effect.enabled);
 	}
@@ -173,12 +172,12 @@ public class DetailModeTests
 		Assert.NotNull(bundle.LoadAsset("Star"));
 		viewer.Hide();
 		bool opened = false;
-		EngineHost.RunUntil(delegate { opened |= States.isInfoMode; return Mathf.Abs(sky.Scale - 0.3f) < 1e-4f; }, 200);
+		EngineHost.RunUntil(delegate { opened |= States.isInfoMode; return Mathf.Abs(sky.Scale - startScale) < 1e-4f; }, 200);
 		EngineHost.RunFrames(40);
 		Assert.False(opened || States.isInfoMode || infoCamera.gameObject.activeSelf);
 		Assert.Null(viewer.GetComponentInChildren<InfoObject>());
 		Assert.Null(bundle.LoadAsset("Star"));
-		Assert.Equal(0.3f, sky.Scale, 4);
+		Assert.Equal(startScale, sky.Scale, 4);
 		Assert.True(sky.CamerasActive && selection.UnselectWhenOffscreen);
 	}
 
@@ -193,7 +192,7 @@ public class DetailModeTests
 		Assert.True(sky.CamerasActive && GameObject.Find("/HudCamera").activeSelf);
 		Assert.False(infoCamera.gameObject.activeSelf);
 		Assert.Null(viewer.GetComponentInChildren<InfoObject>());
-		Close(0.3f);
+		Close(startScale);
 	}
 
 	[Fact]

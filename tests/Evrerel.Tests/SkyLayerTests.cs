@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Evrerel.Network;
 using Evrerel.StarWalk;
@@ -25,6 +26,155 @@ public class SkyLayerTests
 	static string TempFolder()
 	{
 		return Path.Combine(Path.GetTempPath(), "SkyLayerTests-" + Guid.NewGuid().ToString("N"));
+	}
+
+	static ConstellationsScript Sky()
+	{
+		GameHost.Setup();
+		GameHost.BuildSky();
+		EngineHost.Frame();
+		return GameObject.Find("/Sky/Constellations").GetComponent<ConstellationsScript>();
+	}
+
+	static void Look(int constellation)
+	{
+		var viewer = GameObject.Find("/SkyViewer").GetComponent<SkyViewerScript>();
+		viewer.SetObserverCamera((Vector3)SkyCore.objects.constellations[constellation].direction, 0.2f, false, delegate { }, delegate { }, 0);
+	}
+
+	static void SetLayers(bool lines, bool image)
+	{
+		typeof(States).GetField("linesVisible", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, lines);
+		typeof(States).GetField("imageVisible", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, image);
+	}
+
+	[Fact]
+	public void NearestConstellationFadesInWithItsLinesAndArt()
+	{
+		var layer = Sky();
+		var ori = layer.gameObjects[0];
+		Look(0);
+		EngineHost.RunFrames(12);
+		Assert.Equal(0f, ori.brightness);
+		EngineHost.RunFrames(30);
+		Assert.True(ori.brightness > 0.3f);
+		Assert.True(ori.lines.activeSelf && ori.image.activeSelf);
+		Assert.Equal("Ori", ori.lines.GetComponent<MeshFilter>().sharedMesh.name);
+		Assert.Equal("Ori_image", ori.image.GetComponent<MeshFilter>().sharedMesh.name);
+		UnityEngine.Object art;
+		EngineHost.TryGetAsset(Utils.GetAssetBundlesPath("Constellations/Ori") + "/Ori", out art);
+		Assert.Same(art, ori.imageTexture);
+		Assert.Same(art, ori.imageRenderer.sharedMaterial.GetTexture("_MainTex"));
+		Assert.Same(TextureProvider.Instance().getDashTexture(), ori.linesRenderer.sharedMaterial.GetTexture("_MainTex"));
+		for (int i = 1; i < layer.gameObjects.Count; i++)
+			Assert.True(layer.gameObjects[i].brightness == 0 && !layer.gameObjects[i].lines.activeSelf && !layer.gameObjects[i].image.activeSelf);
+
+		// Cygnus takes over; Orion fades out and switches off.
+		Look(4);
+		float before = ori.brightness;
+		EngineHost.RunFrames(5);
+		Assert.True(ori.brightness < before);
+		EngineHost.RunFrames(60);
+		Assert.True(layer.gameObjects[4].brightness > 0.3f);
+		Assert.False(ori.gameObject.activeSelf);
+
+		// Lyra has no art bundle: no art, no light, and no second request once the bundle exists.
+		var lyr = layer.gameObjects[3];
+		Look(3);
+		EngineHost.RunFrames(30);
+		Assert.Null(lyr.imageTexture);
+		GameHost.Blank(Utils.GetAssetBundlesPath("Constellations/Lyr") + "/Lyr");
+		EngineHost.RunFrames(30);
+		Assert.Null(lyr.imageTexture);
+		Assert.Equal(0f, lyr.brightness);
+	}
+
+	[Fact]
+	public void NearestRulesTiesSelectionAndHiddenLayers()
+	{
+		var cas = SkyCore.objects.constellations[2];
+		double ra = cas.ra, dec = cas.dec;
+		cas.ra = SkyCore.objects.constellations[1].ra;
+		cas.dec = SkyCore.objects.constellations[1].dec;
+		try
+		{
+			var layer = Sky();
+			Look(1);
+			EngineHost.RunFrames(45);
+			Assert.True(layer.gameObjects[1].brightness > 0.2f);
+			Assert.Equal(0f, layer.gameObjects[2].brightness);
+
+			// A selected constellation wins even off-screen, unless off-screen selections drop.
+			var selection = GameObject.Find("/Selection").GetComponent<SelectionScript>();
+			selection.UnselectWhenOffscreen = false;
+			selection.Select(SkyCore.objects.constellations[0]);
+			EngineHost.RunFrames(60);
+			Assert.True(layer.gameObjects[0].brightness > 0.2f);
+			Assert.Equal(0f, layer.gameObjects[1].brightness);
+			selection.UnselectWhenOffscreen = true;
+			EngineHost.Frame();
+			Assert.Null(selection.SelectedTypeNum);
+
+			// Both layers hidden: nothing is nearest, but a selection still is.
+			SetLayers(false, false);
+			EngineHost.RunFrames(60);
+			Assert.Equal(0f, layer.gameObjects[1].brightness);
+			Look(0);
+			selection.Select(SkyCore.objects.constellations[0]);
+			EngineHost.RunFrames(30);
+			Assert.True(layer.gameObjects[0].brightness > 0.2f);
+		}
+		finally
+		{
+			cas.ra = ra;
+			cas.dec = dec;
+			SetLayers(true, true);
+		}
+	}
+
+	[Fact]
+	public void DeepSkySpritesGetBundledOrDownloadedTexturesAndTheStyleColour()
+	{
+		string folder = TempFolder(), saved = Path.Combine(folder, "StaticObjects/small");
+		GameHost.Setup();
+		EngineHost.SetPersistentDataPath(folder);
+		GameHost.BuildSky();
+		EngineHost.Frame();
+		var layer = GameObject.Find("/Sky/DSO").transform;
+		Assert.Equal(5, layer.childCount);
+		UnityEngine.Object m42;
+		EngineHost.TryGetAsset("Textures/DSO/Small/M42", out m42);
+		Assert.True(layer.Find("M42").gameObject.activeSelf);
+		Assert.Same(m42, layer.Find("M42").GetComponent<Renderer>().sharedMaterial.GetTexture("_MainTex"));
+		var downloaded = new[] { "M31", "M45", "M13" };
+		foreach (string tag in downloaded)
+			Assert.False(layer.Find(tag).gameObject.activeSelf);
+		Assert.True(Wait(delegate { return Array.TrueForAll(downloaded, t => layer.Find(t).gameObject.activeSelf); }));
+		Assert.Equal(128, layer.Find("M31").GetComponent<Renderer>().sharedMaterial.GetTexture("_MainTex").width);
+		Assert.Equal(64, layer.Find("M13").GetComponent<Renderer>().sharedMaterial.GetTexture("_MainTex").width);
+		Assert.True(File.Exists(Path.Combine(saved, "M45.png")));
+		// Each sprite is a quad on its direction facing the origin, with the atlas UVs.
+		var mesh = layer.Find("M31").GetComponent<MeshFilter>().sharedMesh;
+		Vector3 centre = (mesh.vertices[0] + mesh.vertices[3]) / 2, v = mesh.vertices[mesh.triangles[0]];
+		Assert.True(Vector3.Angle(centre, (Vector3)SkyCore.objects.deepSpaceObjects[0].direction) < 0.01f);
+		Assert.True(Vector3.Dot(Vector3.Cross(mesh.vertices[mesh.triangles[1]] - v, mesh.vertices[mesh.triangles[2]] - v), centre) < 0);
+		Assert.Equal(new Vector2(1, 1), mesh.uv[3]);
+
+		EngineHost.RegisterAsset("Data/Styles", new TextAsset("{\"colors\": {\"object\": [1, 0, 0, 1]}, \"fontSizes\": {\"default\": 14}}"));
+		EngineHost.Frame();
+		foreach (Transform sprite in layer)
+			Assert.Equal(new Color(1, 0, 0, 1), sprite.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
+
+		// A second start: the saved file is current (NotModified) and is the one shown.
+		File.Copy(Path.Combine(GameHost.Server.DataFolder, "dso/small/M42.png"), Path.Combine(saved, "M31.png"), true);
+		GameHost.Setup();
+		EngineHost.SetPersistentDataPath(folder);
+		GameHost.BuildSky();
+		EngineHost.Frame();
+		layer = GameObject.Find("/Sky/DSO").transform;
+		Assert.True(Wait(delegate { return layer.Find("M31").gameObject.activeSelf; }));
+		Assert.Equal(256, layer.Find("M31").GetComponent<Renderer>().sharedMaterial.GetTexture("_MainTex").width);
+		Directory.Delete(folder, true);
 	}
 
 	[Fact]

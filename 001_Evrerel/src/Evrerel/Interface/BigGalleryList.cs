@@ -24,6 +24,7 @@ namespace Evrerel.Interface
 		float scrollPosition;
 		float? target;
 		float appearProgress = 1f;
+		bool updating;
 
 		int Count
 		{
@@ -91,13 +92,15 @@ namespace Evrerel.Interface
 		// Makes the items of the pages in view, drops the others, and asks the centred one for its full image.
 		void UpdateItems()
 		{
+			// A new item's first events reach the view, which asks for items again: that call finds the item made so far.
+			if (updating || pictureProvider == null || itemTemplate == null) {
+				return;
+			}
+			updating = true;
 			foreach (int index in new List<int>(items.Keys)) {
 				if (!InView(index) || items[index] == null) {
 					RemoveItem(index);
 				}
-			}
-			if (pictureProvider == null || itemTemplate == null) {
-				return;
 			}
 			for (int i = Mathf.FloorToInt(scrollPosition); i <= Mathf.CeilToInt(scrollPosition); i++) {
 				if (InView(i) && !items.ContainsKey(i)) {
@@ -108,6 +111,7 @@ namespace Evrerel.Interface
 			if (items.TryGetValue(CenterIndex, out center)) {
 				center.IsThumb = false;
 			}
+			updating = false;
 		}
 
 		void CreateItem(int index)

@@ -40,7 +40,8 @@ namespace Evrerel.StarWalk {
         DownloadFile.EnqueueLoadWithCheck(new Uri(dso.smallTextureURL), path, delegate (DownloadFile.DownloadStatus status) {
           // NotModified means the cached file is current, so it is loaded just the same.
           if (status == DownloadFile.DownloadStatus.Complete || status == DownloadFile.DownloadStatus.NotModified) {
-            StartCoroutine (LoadTextureFromFile(path));
+            // This object is inactive until the texture loads, so the active layer runs the load.
+            transform.parent.GetComponent<DSOScript>().StartCoroutine (LoadTextureFromFile(path));
           }
         });
       } else {
