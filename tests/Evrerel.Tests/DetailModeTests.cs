@@ -4,7 +4,7 @@ using Evrerel.StarWalk;
 using UnityEngine;
 using Xunit;
 
-public class DetailModeTests
+public class DetailModeTests : System.IDisposable
 {
 	InfoViewer viewer;
 	SelectionScript selection;
@@ -24,6 +24,12 @@ public class DetailModeTests
 		sky = GameObject.Find("/SkyViewer").GetComponent<SkyViewerScript>();
 		infoCamera = viewer.infoCamera;
 		startScale = sky.Scale;
+	}
+
+	// Info mode is global state: no other test starts in it.
+	public void Dispose()
+	{
+		States.isInfoMode = false;
 	}
 
 	// Selects obj, shows it, sees the sky zoom to it, then runs frames until its model has faded in.

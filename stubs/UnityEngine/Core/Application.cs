@@ -38,7 +38,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (persistent == null) persistent = Path.Combine(Path.GetTempPath(), "EvrerelPersistent-" + Environment.ProcessId);
+				if (persistent == null) persistent = Path.Combine(Path.GetTempPath(), "EvrerelPersistent");
 				Directory.CreateDirectory(persistent);
 				return persistent;
 			}
