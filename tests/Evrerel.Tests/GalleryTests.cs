@@ -30,7 +30,9 @@ public class GalleryTests
 	static Transform SkyInterface()
 	{
 		GameHost.Setup();
-		EngineHost.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "GalleryTests-" + Guid.NewGuid().ToString("N")));
+		string folder = Path.Combine(Path.GetTempPath(), "GalleryTests");
+		if (Directory.Exists(folder)) Directory.Delete(folder, true);
+		EngineHost.SetPersistentDataPath(folder);
 		GameHost.BuildSky();
 		return GameObject.Find("/Interface").transform;
 	}
