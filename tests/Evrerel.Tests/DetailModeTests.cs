@@ -172,6 +172,13 @@ public class DetailModeTests : System.IDisposable
 	{
 		Scene();
 		selection.Select(ObjectsDB.GetStarObject(0));
+		// The model's bundle comes on the next frame: here it arrives after Hide and is unloaded at once.
+		viewer.Show();
+		viewer.Hide();
+		EngineHost.RunFrames(60);
+		Assert.Null(Bundle());
+		Assert.DoesNotContain(AssetBundle.GetAllLoadedAssetBundles(), b => b.name == "Star");
+
 		viewer.Show();
 		EngineHost.RunFrames(10);
 		var bundle = Bundle();
@@ -183,6 +190,7 @@ public class DetailModeTests : System.IDisposable
 		Assert.False(opened || States.isInfoMode || infoCamera.gameObject.activeSelf);
 		Assert.Null(viewer.GetComponentInChildren<InfoObject>());
 		Assert.Null(bundle.LoadAsset("Star"));
+		Assert.Empty(AssetBundle.GetAllLoadedAssetBundles());
 		Assert.Equal(startScale, sky.Scale, 4);
 		Assert.True(sky.CamerasActive && selection.UnselectWhenOffscreen);
 	}

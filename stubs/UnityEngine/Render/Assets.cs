@@ -77,6 +77,7 @@ namespace UnityEngine
 	// A bundle file is the set of host assets registered under "<path>/<name>".
 	public class AssetBundle : Object
 	{
+		static readonly List<AssetBundle> loaded = new List<AssetBundle>();
 		string path;
 		bool unloaded;
 
@@ -84,8 +85,14 @@ namespace UnityEngine
 		{
 			if (!EngineHost.HasAssetPrefix(path + "/"))
 				return null;
-			return new AssetBundle { path = path, name = Path.GetFileName(path) };
+			var bundle = new AssetBundle { path = path, name = Path.GetFileName(path) };
+			loaded.Add(bundle);
+			return bundle;
 		}
+
+		public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() { return loaded.ToArray(); }
+
+		internal static void ResetState() { loaded.Clear(); }
 
 		public Object LoadAsset(string name)
 		{
@@ -95,7 +102,7 @@ namespace UnityEngine
 
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name) as T; }
 
-		public void Unload(bool unloadAllLoadedObjects) { unloaded = true; }
+		public void Unload(bool unloadAllLoadedObjects) { unloaded = true; loaded.Remove(this); }
 	}
 
 #pragma warning disable CA2255
@@ -112,6 +119,7 @@ namespace UnityEngine
 				Shader.ResetState();
 				GL.ResetState();
 				Resources.ResetState();
+				AssetBundle.ResetState();
 			};
 		}
 	}

@@ -8,8 +8,14 @@ namespace Evrerel.StarWalk
 
 		public bool RealityOpened
 		{
-			get { return realityPlane.Opened; }
-			set { realityPlane.Opened = value; }
+			get { return realityPlane != null && realityPlane.Opened; }
+			set
+			{
+				if (realityPlane != null)
+				{
+					realityPlane.Opened = value;
+				}
+			}
 		}
 
 		private bool skyStarted;

@@ -6,11 +6,14 @@ namespace Evrerel.StarWalk
 	public static class LoadManager
 	{
 		/// <summary>
-		/// Opens the bundle at bundlePath and hands it over; a missing bundle gives null.
+		/// Opens the bundle at bundlePath and hands it over on the next frame; a missing bundle gives null.
 		/// </summary>
 		public static void LoadAsset(string bundlePath, Action<AssetBundle> loaded)
 		{
-			loaded(AssetBundle.LoadFromFile(bundlePath));
+			Dispatcher.Add(delegate
+			{
+				loaded(AssetBundle.LoadFromFile(bundlePath));
+			});
 		}
 	}
 }
