@@ -8,12 +8,11 @@ using UnityEngine;
 public class SpriteText : Colored
 {
 	public float fontSize = 20;
-	public float charWidth = 0.5f;
-	public float lineHeight = 1.2f;
+	const float charWidth = 0.5f;
+	const float lineHeight = 1.2f;
 	[SerializeField]
 	string text = "";
 	float expectedWidth = 0;
-	List<string> lines = new List<string>();
 
 	public string Text
 	{
@@ -35,7 +34,7 @@ public class SpriteText : Colored
 	{
 		float advance = fontSize * charWidth;
 		int maxChars = expectedWidth > 0 ? Mathf.Max(1, (int)(expectedWidth / advance)) : int.MaxValue;
-		lines.Clear();
+		List<string> lines = new List<string>();
 		int longest = 0;
 		foreach (string paragraph in text.Split('\n'))
 		{

@@ -26,10 +26,11 @@ public class DetailModeTests : System.IDisposable
 		startScale = sky.Scale;
 	}
 
-	// Info mode is global state: no other test starts in it.
+	// Info mode and the observer are global state: no other test starts with these.
 	public void Dispose()
 	{
 		States.isInfoMode = false;
+		SkyCore.navigator = new Navigator();
 	}
 
 	// Selects obj, shows it, sees the sky zoom to it, then runs frames until its model has faded in.
@@ -44,6 +45,8 @@ public class DetailModeTests : System.IDisposable
 		EngineHost.RunUntil(delegate
 		{
 			model = viewer.GetComponentInChildren<T>();
+			if (model != null)
+				Assert.Equal(Mathf.Lerp(model.beginScale, model.baseScale, Alpha(model)), model.scale, 4);
 			return model != null && Alpha(model) == 1;
 		}, 200);
 		Assert.NotNull(model);
@@ -75,6 +78,7 @@ public class DetailModeTests : System.IDisposable
 	{
 		Scene();
 		var mars = ObjectsDB.GetPlanet("Mars");
+		var main = GameObject.Find("/SkyViewer/MainCamera").GetComponent<Camera>();
 		var hud = GameObject.Find("/HudCamera").GetComponent<Camera>();
 		var flare = GameObject.Find("/FlareCamera");
 		var mark = GameObject.Find("/Selection").transform.Find("Mark").gameObject;
@@ -86,7 +90,7 @@ public class DetailModeTests : System.IDisposable
 		Assert.True(Vector3.Angle(planet.baseRotation * (Vector3)mars.direction, Vector3.forward) < 0.1f);
 		Assert.True(Vector3.Angle(planet.lightDirection, -(Vector3)mars.position) < 0.1f);
 		Assert.True(Vector3.Angle(planet.transform.position - infoCamera.transform.position, viewer.transform.forward) < 0.1f);
-		Assert.False(sky.CamerasActive || hud.gameObject.activeSelf || flare.activeSelf || mark.activeSelf);
+		Assert.False(main.enabled || hud.gameObject.activeSelf || flare.activeSelf || mark.activeSelf);
 		Assert.True(infoCamera.gameObject.activeSelf && viewer.infoLight.activeSelf);
 		Assert.Contains(infoCamera, effects.mainCameras);
 		Assert.DoesNotContain(hud, effects.mainCameras);
@@ -94,7 +98,7 @@ public class DetailModeTests : System.IDisposable
 		var material = planet.surface.GetComponent<Renderer>().material;
 		Close(startScale);
 		Assert.Equal(0, material.GetFloat("_Alpha"));
-		Assert.True(sky.CamerasActive && hud.gameObject.activeSelf && flare.activeSelf && mark.activeSelf);
+		Assert.True(main.enabled && hud.gameObject.activeSelf && flare.activeSelf && mark.activeSelf);
 		Assert.False(infoCamera.gameObject.activeSelf || viewer.infoLight.activeSelf);
 		Assert.Contains(hud, effects.mainCameras);
 		Assert.DoesNotContain(infoCamera, effects.mainCameras);

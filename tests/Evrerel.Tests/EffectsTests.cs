@@ -129,6 +129,11 @@ public class EffectsTests : IDisposable
 		Assert.Equal(960f, quad[3].x, 3);
 		Assert.Equal(720f, quad[3].y, 3);
 		Assert.True(plane.transform.rotation == Quaternion.AngleAxis(-90, Vector3.forward));
+		// Constellations at full brightness (Ursa Major is at 0.662 at the default zoom).
+		var brightness = typeof(ConstellationGameObject).GetField("constellationBrightness", BindingFlags.NonPublic | BindingFlags.Instance);
+		var constellations = GameObject.Find("/Sky/Constellations").GetComponentsInChildren<ConstellationGameObject>();
+		Assert.NotEmpty(constellations);
+		Assert.All(constellations, c => Assert.Equal(1f, (float)brightness.GetValue(c)));
 
 		ui.RealityOpened = false;
 

@@ -129,7 +129,9 @@ public class GalleryTests
 		var info = Find<TextList>(view, "PictureInfoText");
 		var infoButton = Find<Button>(view, Buttons + "PictureInfoButton");
 		var share = Find<Button>(view, Buttons + "ShareButton");
-		Assert.True(Wait(delegate { return share.gameObject.activeSelf && bar.alpha == 1f; }));
+		var title = Find<SpriteText>(view, Bar + "InfoTitle");
+		// The share button starts shown: only after the record (the title) has come does it tell that the file exists.
+		Assert.True(Wait(delegate { return title.Text == "Core of M31" && share.gameObject.activeSelf && bar.alpha == 1f; }));
 
 		Click(picture);
 		Assert.Equal(0f, bar.alpha);
@@ -204,10 +206,16 @@ public class GalleryTests
 		Assert.True(Wait(delegate { return wide != null; }));
 		var view = Open(ui, provider, 0);
 		Find<BigGalleryList>(view, "BigGalleryList").ScrollToItem(0, 2, false);
-		Assert.True(Wait(delegate { return provider.mediaData("m31-andromeda") != null; }));
-		EngineHost.RunFrames(5);
-		Assert.Equal("M31 with M32 and M110", Find<SpriteText>(view, Bar + "InfoTitle").Text);
-		Assert.False(Find<Button>(view, Buttons + "PictureInfoButton").gameObject.activeSelf);
+		string title = null;
+		bool info = true;
+		// Called right after the view's own callback for the late record.
+		provider.mediaData("m31-andromeda", delegate {
+			title = Find<SpriteText>(view, Bar + "InfoTitle").Text;
+			info = Find<Button>(view, Buttons + "PictureInfoButton").gameObject.activeSelf;
+		});
+		Assert.True(Wait(delegate { return title != null; }));
+		Assert.Equal("M31 with M32 and M110", title);
+		Assert.False(info);
 	}
 
 	[Fact]

@@ -125,6 +125,8 @@ public class SkyObjectTests
 		Assert.Equal("Orion Nebula", Localization.Localize("name_M42"));
 		Assert.Equal("name_M13", Localization.Localize("name_M13"));
 		Assert.Null(Localization.Localize(null));
+		// Without a localized name an object is titled with its own name.
+		Assert.Equal("Sirius Alpha Canis Majoris", ObjectsDB.GetStarObject(0).Search);
 	}
 
 	static void AssertClose(Vector3D expected, Vector3D actual)

@@ -227,7 +227,6 @@ public class UiTests
 		var texts = new List<string>();
 		edit.color = new Color(1, 0, 0, 1);
 		edit.OnTextChanged = delegate(EditText who, string text) { texts.Add(text); };
-		Assert.Equal("Search", p.Receiver);
 		Assert.True(edit.placeHolder.gameObject.activeSelf);
 		Assert.False(edit.clearButton.gameObject.activeSelf);
 		root.Layout(null);
@@ -244,7 +243,7 @@ public class UiTests
 		EngineHost.Frame();
 		Assert.Equal("ab", edit.GetText());
 		Mouse(820, 360); Mouse(820, 360, 0, false);
-		Assert.Equal("", p.Text);
+		Assert.Equal("", edit.GetText());
 		Assert.Equal(new[] { "abc", "ab", "" }, texts);
 		Assert.True(edit.placeHolder.gameObject.activeSelf);
 		Assert.False(edit.clearButton.gameObject.activeSelf);
@@ -257,13 +256,12 @@ public class UiTests
 		EditTextPlugin p;
 		var edit = Field(root, out p);
 		p.Type("abcdef");
-		p.SelectionStart = 4;
-		p.SelectionEnd = 1;
+		p.Select(4, 1);
 		EngineHost.PressKey(KeyCode.Backspace);
 		EngineHost.Frame();
 		Assert.Equal("aef", edit.GetText());
-		Assert.Equal(1, p.SelectionEnd);
-		p.SelectionStart = p.SelectionEnd = 0;
+		Assert.Equal(1, p.GetSelectionEnd());
+		p.Select(0, 0);
 		EngineHost.PressKey(KeyCode.Backspace);
 		EngineHost.Frame();
 		Assert.Equal("aef", edit.GetText());

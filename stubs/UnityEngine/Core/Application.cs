@@ -1,22 +1,17 @@
-// Engine stand-in: Application (paths, platform, user authorization) and its enums.
+// Engine stand-in: Application (paths, user authorization) and its enums.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WP8Player = 20
-	}
-
 	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
 	public enum UserAuthorization { WebCam = 1, Microphone = 2 }
 
 	public static class Application
 	{
-		static string data, persistent, cache;
+		static string data, persistent;
 		static readonly HashSet<UserAuthorization> granted = new HashSet<UserAuthorization>();
 
 		// The game's folder: the directory named 001_Evrerel beside (or above) the running binaries.
@@ -45,24 +40,11 @@ namespace UnityEngine
 			internal set { persistent = value; }
 		}
 
-		public static string temporaryCachePath
-		{
-			get
-			{
-				if (cache == null) cache = Path.Combine(Path.GetTempPath(), "EvrerelCache-" + Environment.ProcessId);
-				Directory.CreateDirectory(cache);
-				return cache;
-			}
-		}
-
 		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
 		public static string identifier { get { return "com.example.skyviewer"; } }
 		public static string bundleIdentifier { get { return identifier; } }
-		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
-		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
-		internal static bool quitRequested;
 
 		public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
 		{
@@ -74,8 +56,6 @@ namespace UnityEngine
 
 		public static bool HasUserAuthorization(UserAuthorization mode) { return granted.Contains(mode); }
 
-		public static void Quit() { quitRequested = true; }
-
 		internal static void SetAuthorization(UserAuthorization mode, bool value)
 		{
 			if (value) granted.Add(mode); else granted.Remove(mode);
@@ -84,10 +64,8 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			granted.Clear();
-			quitRequested = false;
 			targetFrameRate = -1;
 			backgroundLoadingPriority = ThreadPriority.BelowNormal;
-			platform = RuntimePlatform.Android;
 		}
 	}
 }

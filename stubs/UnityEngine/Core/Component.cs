@@ -64,21 +64,10 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.owner == this) routine.done = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in World.coroutines) if (co.owner == this && co.routine == routine) co.done = true;
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in World.coroutines) if ((object)co.owner == this) co.done = true;
 		}
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		public static List<string> Log { get; } = new List<string>();
 		public static bool EchoLog { get; set; }
-		public static bool QuitRequested { get { return Application.quitRequested; } }
 
 		// Other engine files register here to clear their own state on Reset.
 		internal static event Action ResetHooks;

@@ -19,7 +19,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return m_name; }
 		internal virtual void SetName(string value) { m_name = value; }
 
-		public int GetInstanceID() { return instanceId; }
 		public override int GetHashCode() { return instanceId; }
 		public override bool Equals(object other)
 		{

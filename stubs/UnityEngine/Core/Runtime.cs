@@ -7,34 +7,27 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
-			timeScale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Write(Text(message)); }
-		public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: " + Text(message)); }
 		public static void LogError(object message) { Write("Error: " + Text(message)); }
 		public static void LogException(Exception exception) { Write("Exception: " + exception); }
@@ -64,7 +57,6 @@ namespace UnityEngine
 		public static bool autorotateToPortraitUpsideDown { get; set; }
 		public static bool autorotateToLandscapeLeft { get; set; }
 		public static bool autorotateToLandscapeRight { get; set; }
-		public static int sleepTimeout { get; set; }
 
 		// Reads the actual orientation: a requested fixed one, else the one the screen's shape gives.
 		public static ScreenOrientation orientation
@@ -86,7 +78,6 @@ namespace UnityEngine
 			Set(1280, 720, 320f);
 			requested = ScreenOrientation.Unknown;
 			autorotateToPortrait = autorotateToPortraitUpsideDown = autorotateToLandscapeLeft = autorotateToLandscapeRight = true;
-			sleepTimeout = -2;
 		}
 	}
 }

@@ -21,13 +21,6 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
-		{
-			if (Known(sceneName)) Build(sceneName, mode);
-		}
-
 		static bool Known(string sceneName)
 		{
 			if (sceneName != null && scenes.ContainsKey(sceneName)) return true;
@@ -53,7 +46,7 @@ namespace UnityEngine.SceneManagement
 			{
 				AsyncOperation op = load.Key;
 				if (op.progress < 0.9f) op.progress = Math.Min(0.9f, op.progress + 0.3f);
-				else if (op.allowSceneActivation)
+				else
 				{
 					loads.Remove(load);
 					load.Value();

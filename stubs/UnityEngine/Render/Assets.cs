@@ -117,7 +117,6 @@ namespace UnityEngine
 				WebCamTexture.ResetState();
 				RenderTexture.ResetState();
 				Shader.ResetState();
-				GL.ResetState();
 				Resources.ResetState();
 				AssetBundle.ResetState();
 			};

@@ -4,8 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		float? customAspect;
@@ -17,12 +15,9 @@ namespace UnityEngine
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public bool orthographic { get; set; }
-		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
 		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public int renderCount { get; private set; }
 
@@ -34,9 +29,6 @@ namespace UnityEngine
 
 		// The first enabled camera tagged "MainCamera".
 		public static Camera main { get { return Live().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
-
-		// Enabled cameras of active objects, by depth.
-		public static Camera[] allCameras { get { return Live().OrderBy(c => c.depth).ToArray(); } }
 
 		static System.Collections.Generic.IEnumerable<Camera> Live()
 		{
@@ -67,8 +59,6 @@ namespace UnityEngine
 			set { customAspect = value; }
 		}
 
-		public void ResetAspect() { customAspect = null; }
-
 		public Matrix4x4 projectionMatrix
 		{
 			get
@@ -83,8 +73,6 @@ namespace UnityEngine
 			set { customProjection = value; }
 		}
 
-		public void ResetProjectionMatrix() { customProjection = null; }
-
 		public Matrix4x4 worldToCameraMatrix
 		{
 			get
@@ -96,35 +84,12 @@ namespace UnityEngine
 			}
 		}
 
-		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 v = worldToCameraMatrix.MultiplyPoint(position);
 			Vector4 c = projectionMatrix * new Vector4(v.x, v.y, v.z, 1f);
 			return new Vector3((c.x / c.w + 1f) * 0.5f, (c.y / c.w + 1f) * 0.5f, -v.z);
 		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			Vector3 n = projectionMatrix.inverse.MultiplyPoint(new Vector3(position.x * 2f - 1f, position.y * 2f - 1f, -1f));
-			Vector3 v = orthographic ? new Vector3(n.x, n.y, -position.z) : n * (position.z / -n.z);
-			return cameraToWorldMatrix.MultiplyPoint(v);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 
 		public void Render() { renderCount++; }
 
@@ -134,17 +99,5 @@ namespace UnityEngine
 			targetDepth = depthBuffer;
 		}
 
-		// Copies the settings, the transform's position and rotation, and the layer, as the engine does.
-		public void CopyFrom(Camera other)
-		{
-			fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane;
-			orthographic = other.orthographic; orthographicSize = other.orthographicSize; depth = other.depth;
-			cullingMask = other.cullingMask; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor;
-			rect = other.rect; target = other.target; targetColor = other.targetColor; targetDepth = other.targetDepth;
-			customAspect = other.customAspect; customProjection = other.customProjection;
-			transform.position = other.transform.position;
-			transform.rotation = other.transform.rotation;
-			gameObject.layer = other.gameObject.layer;
-		}
 	}
 }

@@ -14,9 +14,6 @@ namespace UnityEngine
 		public static int graphicsMemorySize { get; set; }
 		public static bool supportsImageEffects { get; set; }
 		public static bool supportsRenderTextures { get; set; }
-		public static string deviceModel { get; set; }
-		public static string operatingSystem { get; set; }
-		public static string deviceUniqueIdentifier { get; set; }
 
 		static SystemInfo() { ResetState(); }
 
@@ -29,9 +26,6 @@ namespace UnityEngine
 			graphicsMemorySize = 512;
 			supportsImageEffects = true;
 			supportsRenderTextures = true;
-			deviceModel = "Generic Device";
-			operatingSystem = "Android OS 5.0 / API-21";
-			deviceUniqueIdentifier = "0123456789abcdef";
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Engine stand-in: Graphics and GL; nothing is drawn, only the render target and the GL matrix stack depth are kept.
+// Engine stand-in: Graphics and GL; nothing is drawn, only the render target is kept.
 namespace UnityEngine
 {
 	public static class Graphics
@@ -10,23 +10,17 @@ namespace UnityEngine
 
 	public static class GL
 	{
-		public const int TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7, LINES = 1;
+		public const int QUADS = 7;
 
-		public static int matrixDepth { get; private set; }
-
-		public static void PushMatrix() { matrixDepth++; }
-		public static void PopMatrix() { if (matrixDepth > 0) matrixDepth--; }
+		public static void PushMatrix() { }
+		public static void PopMatrix() { }
 		public static void LoadPixelMatrix() { }
 		public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
-		public static void LoadOrtho() { }
-		public static void LoadIdentity() { }
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Vertex3(float x, float y, float z) { }
-		public static void Vertex(Vector3 v) { }
 		public static void TexCoord2(float x, float y) { }
 		public static void Color(Color c) { }
 
-		internal static void ResetState() { matrixDepth = 0; }
 	}
 }

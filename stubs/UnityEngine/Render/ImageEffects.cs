@@ -21,8 +21,6 @@ namespace UnityStandardAssets.ImageEffects
 	public class BlurOptimized : PostEffectsBase
 	{
 		public int downsample = 1;
-		public float blurSize = 3f;
-		public int blurIterations = 2;
 
 		public void OnRenderImage(RenderTexture source, RenderTexture destination) { Graphics.Blit(source, destination); }
 	}

@@ -7,11 +7,8 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 		static readonly HashSet<string> keywords = new HashSet<string>();
 		static readonly Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
-
-		public bool isSupported { get { return true; } }
 
 		public static Shader Find(string name)
 		{
@@ -19,14 +16,6 @@ namespace UnityEngine
 			if (!found.TryGetValue(name, out s))
 				found[name] = s = new Shader { name = name };
 			return s;
-		}
-
-		public static int PropertyToID(string name)
-		{
-			int id;
-			if (!ids.TryGetValue(name, out id))
-				ids[name] = id = ids.Count + 1;
-			return id;
 		}
 
 		public static void EnableKeyword(string keyword) { keywords.Add(keyword); }
@@ -49,7 +38,6 @@ namespace UnityEngine
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-		readonly Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 		readonly HashSet<string> keywords = new HashSet<string>();
@@ -63,12 +51,10 @@ namespace UnityEngine
 		}
 
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public string[] shaderKeywords { get { return keywords.ToArray(); } set { keywords.Clear(); keywords.UnionWith(value ?? new string[0]); } }
 
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Color GetColor(string name) { Color c; colors.TryGetValue(name, out c); return c; }
@@ -77,19 +63,11 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; textures.TryGetValue(name, out t); return t; }
 		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
-		public Vector4 GetVector(string name) { Vector4 v; vectors.TryGetValue(name, out v); return v; }
-		public void SetMatrix(string name, Matrix4x4 value) { matrices[name] = value; }
-		public Matrix4x4 GetMatrix(string name) { Matrix4x4 m; return matrices.TryGetValue(name, out m) ? m : Matrix4x4.identity; }
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
 		public Vector2 GetTextureOffset(string name) { Vector2 v; offsets.TryGetValue(name, out v); return v; }
 		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
 		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : Vector2.one; }
 		public bool SetPass(int pass) { return true; }
-
-		public bool HasProperty(string name)
-		{
-			return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name) || vectors.ContainsKey(name) || matrices.ContainsKey(name);
-		}
 
 		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
@@ -98,9 +76,8 @@ namespace UnityEngine
 		public void CopyPropertiesFromMaterial(Material mat)
 		{
 			shader = mat.shader;
-			renderQueue = mat.renderQueue;
 			Copy(mat.colors, colors); Copy(mat.floats, floats); Copy(mat.textures, textures); Copy(mat.vectors, vectors);
-			Copy(mat.matrices, matrices); Copy(mat.offsets, offsets); Copy(mat.scales, scales);
+			Copy(mat.offsets, offsets); Copy(mat.scales, scales);
 			keywords.Clear();
 			keywords.UnionWith(mat.keywords);
 		}

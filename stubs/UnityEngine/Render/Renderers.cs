@@ -8,8 +8,6 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -73,16 +71,14 @@ namespace UnityEngine
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
 
-		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
 
 		public void Clear()
 		{
-			vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0];
+			vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0];
 			colors = new Color[0]; triangles = new int[0];
 		}
 
@@ -93,7 +89,7 @@ namespace UnityEngine
 			return new Mesh
 			{
 				owner = owner, name = name + " Instance", vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(),
-				uv = (Vector2[])uv.Clone(), uv2 = (Vector2[])uv2.Clone(), colors = (Color[])colors.Clone(), triangles = (int[])triangles.Clone()
+				uv = (Vector2[])uv.Clone(), colors = (Color[])colors.Clone(), triangles = (int[])triangles.Clone()
 			};
 		}
 	}

@@ -5,43 +5,22 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
 
 	public class Texture : Object
 	{
-		static int nextId;
-		int nativeId;
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-
-		public int GetNativeTextureID()
-		{
-			if (nativeId == 0)
-				nativeId = ++nextId;
-			return nativeId;
-		}
 	}
 
 	public class Texture2D : Texture
 	{
-		static Texture2D white, black;
-
-		public TextureFormat format { get; private set; }
-		public bool mipmap { get; private set; }
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		public Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
-			this.format = format;
-			this.mipmap = mipmap;
 		}
-
-		public static Texture2D whiteTexture { get { return white ?? (white = new Texture2D(4, 4) { name = "UnityWhite" }); } }
-		public static Texture2D blackTexture { get { return black ?? (black = new Texture2D(4, 4) { name = "UnityBlack" }); } }
 
 		// Sizes the texture from the PNG (IHDR) or JPEG (SOF) header; other data gives the engine's 8x8 "?" image.
 		public bool LoadImage(byte[] data)
@@ -52,9 +31,6 @@ namespace UnityEngine
 			height = ok ? h : 8;
 			return ok;
 		}
-
-		public void Apply() { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
 		internal static bool ReadImageSize(byte[] d, out int w, out int h)
 		{
@@ -100,7 +76,6 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		static readonly List<RenderTexture> pool = new List<RenderTexture>();
-		bool created;
 
 		public static RenderTexture active { get; set; }
 		public int depth { get; set; }
@@ -133,9 +108,7 @@ namespace UnityEngine
 				pool.Add(temp);
 		}
 
-		public bool Create() { created = true; return true; }
-		public void Release() { created = false; }
-		public bool IsCreated() { return created; }
+		public bool Create() { return true; }
 		public void DiscardContents() { }
 		public void DiscardContents(bool discardColor, bool discardDepth) { }
 
@@ -158,7 +131,6 @@ namespace UnityEngine
 	{
 		static WebCamDevice[] hostDevices = new WebCamDevice[0];
 		public static int HostWidth = 640, HostHeight = 480, HostVideoRotationAngle;
-		public static bool HostVideoVerticallyMirrored;
 		bool started;
 
 		public static WebCamDevice[] devices { get { return (WebCamDevice[])hostDevices.Clone(); } }
@@ -172,7 +144,6 @@ namespace UnityEngine
 		public override int width { get { return started ? HostWidth : 16; } set { } }
 		public override int height { get { return started ? HostHeight : 16; } set { } }
 		public int videoRotationAngle { get { return HostVideoRotationAngle; } }
-		public bool videoVerticallyMirrored { get { return HostVideoVerticallyMirrored; } }
 
 		public void Play() { isPlaying = started = true; }
 		public void Stop() { isPlaying = false; }
@@ -184,7 +155,6 @@ namespace UnityEngine
 			HostWidth = 640;
 			HostHeight = 480;
 			HostVideoRotationAngle = 0;
-			HostVideoVerticallyMirrored = false;
 		}
 	}
 }

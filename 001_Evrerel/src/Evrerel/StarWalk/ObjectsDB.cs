@@ -21,7 +21,7 @@ namespace Evrerel.StarWalk
 			}
 		}
 
-		public static List<StarObject> Stars
+		private static List<StarObject> Stars
 		{
 			get
 			{
@@ -30,7 +30,7 @@ namespace Evrerel.StarWalk
 			}
 		}
 
-		public static List<SatelliteObject> Satellites
+		private static List<SatelliteObject> Satellites
 		{
 			get
 			{

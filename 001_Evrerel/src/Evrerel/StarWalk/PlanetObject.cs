@@ -19,6 +19,7 @@ namespace Evrerel.StarWalk
 
 		public PlanetObject(Dictionary<string, object> data)
 		{
+			moving = true;
 			Read(data);
 			orrerySize = (float)ObjectsDB.Number(data, "orrerySize");
 			var atmosphere = (List<object>)data["atmosphere"];
@@ -53,18 +54,6 @@ namespace Evrerel.StarWalk
 		public override Vector3D direction
 		{
 			get { return (position - SkyCore.navigator.Position()).normalized; }
-		}
-
-		public override double ra
-		{
-			get { return Navigator.RightAscension(direction); }
-			set { }
-		}
-
-		public override double dec
-		{
-			get { return Navigator.Declination(direction); }
-			set { }
 		}
 
 		// Heliocentric position in the sky frame (AU) at the given Julian date, from the elements on the ecliptic of J2000.

@@ -21,6 +21,7 @@ namespace Evrerel.StarWalk
 
 		public SatelliteObject(Dictionary<string, object> data)
 		{
+			moving = true;
 			Read(data);
 			modelName = ObjectsDB.Text(data, "model");
 			var rotation = (List<object>)data["rotation"];
@@ -48,7 +49,7 @@ namespace Evrerel.StarWalk
 		}
 
 		// Geocentric position in the sky frame (km) at the given Julian date.
-		public Vector3D GeocentricPosition(double julianDate)
+		private Vector3D GeocentricPosition(double julianDate)
 		{
 			const double rad = Navigator.Deg2Rad;
 			double u = (latitudeArgument + 360 * (julianDate - epoch) * 1440 / period) * rad;
@@ -73,18 +74,6 @@ namespace Evrerel.StarWalk
 				var navigator = SkyCore.navigator;
 				return (GeocentricPosition(navigator.julianDate) - navigator.Up() * EarthRadius).normalized;
 			}
-		}
-
-		public override double ra
-		{
-			get { return Navigator.RightAscension(direction); }
-			set { }
-		}
-
-		public override double dec
-		{
-			get { return Navigator.Declination(direction); }
-			set { }
 		}
 	}
 }

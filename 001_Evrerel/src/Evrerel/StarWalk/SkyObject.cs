@@ -17,10 +17,22 @@ namespace Evrerel.StarWalk
 
 		public abstract Texture Icon { get; }
 
-		// Right ascension in hours, declination in degrees (J2000).
-		public virtual double ra { get; set; }
+		// Set by bodies whose direction comes from their orbit: their ra/dec are those of the direction.
+		protected bool moving;
+		private double raValue, decValue;
 
-		public virtual double dec { get; set; }
+		// Right ascension in hours, declination in degrees (J2000).
+		public double ra
+		{
+			get { return moving ? Navigator.RightAscension(direction) : raValue; }
+			set { raValue = value; }
+		}
+
+		public double dec
+		{
+			get { return moving ? Navigator.Declination(direction) : decValue; }
+			set { decValue = value; }
+		}
 
 		public virtual Vector3D direction
 		{
