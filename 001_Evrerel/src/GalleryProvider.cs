@@ -1,6 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using Evrerel.Network;
 using MiniJSON;
 using UnityEngine;
 
@@ -67,43 +67,13 @@ public class GalleryProvider
 	}
 
 	// Requests of the gallery run one after another in the order they were made.
-	static Downloader downloader;
-
 	internal static void Download(string url, Action<WWW> done)
 	{
-		if (downloader == null) {
-			GameObject go = new GameObject("GalleryDownloader");
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			downloader = go.AddComponent<Downloader>();
-		}
-		downloader.queue.Enqueue(new KeyValuePair<string, Action<WWW>>(url, done));
-		if (!downloader.running) {
-			downloader.running = true;
-			downloader.StartCoroutine(downloader.Run());
-		}
-	}
-
-	class Downloader : MonoBehaviour
-	{
-		public Queue<KeyValuePair<string, Action<WWW>>> queue = new Queue<KeyValuePair<string, Action<WWW>>>();
-		public bool running;
-
-		public IEnumerator Run()
-		{
-			while (queue.Count > 0) {
-				KeyValuePair<string, Action<WWW>> request = queue.Dequeue();
-				WWW www = new WWW(request.Key);
-				yield return www;
-				if (!string.IsNullOrEmpty(www.error)) {
-					Debug.LogWarning("Gallery: " + request.Key + ": " + www.error);
-				}
-				try {
-					request.Value(www);
-				} catch (Exception e) {
-					Debug.LogException(e);
-				}
+		DownloadFile.Enqueue(url, null, delegate(WWW www) {
+			if (!string.IsNullOrEmpty(www.error)) {
+				Debug.LogWarning("Gallery: " + url + ": " + www.error);
 			}
-			running = false;
-		}
+			done(www);
+		});
 	}
 }

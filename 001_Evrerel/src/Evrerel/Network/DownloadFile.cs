@@ -18,9 +18,9 @@ namespace Evrerel.Network
 
 		class Request
 		{
-			public Uri uri;
+			public string url;
 			public string localPath;
-			public Action<DownloadStatus> finished;
+			public Action<WWW> done;
 		}
 
 		static DownloadFile instance;
@@ -33,6 +33,18 @@ namespace Evrerel.Network
 		/// </summary>
 		public static void EnqueueLoadWithCheck(Uri uri, string localPath, Action<DownloadStatus> finished)
 		{
+			Enqueue(uri.AbsoluteUri, localPath, delegate (WWW www)
+			{
+				finished(Save(www, localPath));
+			});
+		}
+
+		/// <summary>
+		/// Queues a request behind the others; with a localPath, an existing file there is sent as
+		/// If-Modified-Since.
+		/// </summary>
+		internal static void Enqueue(string url, string localPath, Action<WWW> done)
+		{
 			if (instance == null)
 			{
 				var go = new GameObject("DownloadFile");
@@ -40,9 +52,9 @@ namespace Evrerel.Network
 				instance = go.AddComponent<DownloadFile>();
 			}
 			var request = new Request();
-			request.uri = uri;
+			request.url = url;
 			request.localPath = localPath;
-			request.finished = finished;
+			request.done = done;
 			instance.queue.Enqueue(request);
 			if (!instance.running)
 			{
@@ -57,13 +69,21 @@ namespace Evrerel.Network
 			{
 				var request = queue.Dequeue();
 				var headers = new Dictionary<string, string>();
-				if (File.Exists(request.localPath))
+				if (request.localPath != null && File.Exists(request.localPath))
 				{
 					headers["If-Modified-Since"] = File.GetLastWriteTimeUtc(request.localPath).ToString("r", CultureInfo.InvariantCulture);
 				}
-				var www = new WWW(request.uri.AbsoluteUri, null, headers);
+				var www = new WWW(request.url, null, headers);
 				yield return www;
-				request.finished(Save(www, request.localPath));
+				// A failing callback must not stop the queue.
+				try
+				{
+					request.done(www);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 			}
 			running = false;
 		}
