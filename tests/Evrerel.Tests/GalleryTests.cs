@@ -105,7 +105,7 @@ public class GalleryTests
 		}));
 		EngineHost.RunFrames(20);
 
-		Assert.Equal(new[] { 480, 320, 960 }, widths);
+		Assert.Equal(new[] { 568, 320, 960 }, widths);
 		Assert.Equal(1f, bar.alpha);
 		Assert.Equal(view.get_size(), list.get_size());
 		Assert.Equal("Core of M31", Find<SpriteText>(view, Bar + "InfoTitle").Text);

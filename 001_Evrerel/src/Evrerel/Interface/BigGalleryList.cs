@@ -128,6 +128,7 @@ namespace Evrerel.Interface
 				}
 			};
 			item.ImageMode = imageScaleMode;
+			item.IsThumb = index != CenterIndex;
 			item.Initialize(pictureProvider, pictures[index]);
 		}
 
