@@ -108,6 +108,10 @@ public static partial class GameHost
 		var effects = Make("CamerasEffectsManager", null, typeof(Camera), typeof(BloomOptimized), typeof(Tonemapping), typeof(BlurOptimized));
 		effects.GetComponent<Camera>().cullingMask = 0;
 		effects.GetComponent<Camera>().depth = -10;
+		// The manager runs the three effects itself, so the engine does not run them on its camera.
+		effects.GetComponent<BloomOptimized>().enabled = false;
+		effects.GetComponent<Tonemapping>().enabled = false;
+		effects.GetComponent<BlurOptimized>().enabled = false;
 		var effectsManager = effects.AddComponent<CamerasEffectsManager>();
 		effectsManager.simpleMat = NewMaterial("Simple/Texture");
 		// The cameras drawn behind the interface (blurred there); InfoViewer removes and re-adds the HUD camera.
@@ -116,7 +120,8 @@ public static partial class GameHost
 
 		var infoViewerObject = Make("InfoViewer", null);
 		var infoCamera = MakeCamera("InfoCamera", infoViewerObject.transform, 3);
-		infoCamera.gameObject.AddComponent<SunSurfaceEffect>();
+		// The star models switch the glow on and off.
+		infoCamera.gameObject.AddComponent<SunSurfaceEffect>().enabled = false;
 		var infoLight = Make("InfoLight", infoViewerObject.transform);
 		infoLight.layer = LayerMask.NameToLayer("Info");
 		infoLight.SetActive(false);

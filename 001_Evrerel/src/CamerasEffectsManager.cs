@@ -326,8 +326,10 @@ public class CamerasEffectsManager : MonoBehaviour {
 	}
 	
 	public void AddMainCamera(Camera camera) {
-		// Registered main cameras stay disabled and are rendered only manually.
-		camera.enabled = false;	
+		// While effects are on, registered main cameras stay disabled and are rendered only manually.
+		if(isVisualEffectsActiveHDR || isVisualEffectsActiveBlur) {
+			camera.enabled = false;
+		}
 		mainCameras.Add(camera);
 		mainCameras.Sort((Camera x, Camera y) => { return x.depth.CompareTo(y.depth); });
 	}

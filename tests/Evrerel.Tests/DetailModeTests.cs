@@ -68,6 +68,12 @@ public class DetailModeTests : System.IDisposable
 		Assert.Null(viewer.GetComponentInChildren<InfoObject>());
 	}
 
+	// The material that SunSurfaceEffect draws the info camera's image through.
+	static Material GlowMaterial(SunSurfaceEffect effect)
+	{
+		return (Material)typeof(SunSurfaceEffect).GetField("material", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(effect);
+	}
+
 	AssetBundle Bundle()
 	{
 		return (AssetBundle)typeof(InfoViewer).GetField("bundle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
@@ -94,13 +100,17 @@ public class DetailModeTests : System.IDisposable
 		Assert.True(infoCamera.gameObject.activeSelf && viewer.infoLight.activeSelf);
 		Assert.Contains(infoCamera, effects.mainCameras);
 		Assert.DoesNotContain(hud, effects.mainCameras);
+		int drawn = main.renderCount;
+		EngineHost.Frame();
+		Assert.Equal(drawn, main.renderCount);
 
 		var material = planet.surface.GetComponent<Renderer>().material;
 		Close(startScale);
 		Assert.Equal(0, material.GetFloat("_Alpha"));
-		Assert.True(main.enabled && hud.gameObject.activeSelf && flare.activeSelf && mark.activeSelf);
+		Assert.True(!main.enabled && hud.gameObject.activeSelf && flare.activeSelf && mark.activeSelf);
 		Assert.False(infoCamera.gameObject.activeSelf || viewer.infoLight.activeSelf);
 		Assert.Contains(hud, effects.mainCameras);
+		Assert.Contains(main, effects.mainCameras);
 		Assert.DoesNotContain(infoCamera, effects.mainCameras);
 		Assert.True(selection.UnselectWhenOffscreen);
 	}
@@ -114,10 +124,11 @@ public class DetailModeTests : System.IDisposable
 		var color = SkyUtils.ColorFromBV(betelgeuse.bv);
 		Assert.Equal(color, star.transform.Find("Star(Clone)/Surface").GetComponent<Renderer>().material.GetColor("_Color"));
 		var effect = infoCamera.GetComponent<SunSurfaceEffect>();
-		Assert.True(effect.enabled && effect.enableShaft && !effect.enableBlur);
-		Assert.Equal(color, effect.sunColor);
-		Assert.Equal(77f / 255f, effect.glowTint.a, 4);
-		Assert.Same(star.transform, effect.sunTransform);
+		var glow = GlowMaterial(effect);
+		Assert.True(effect.enabled && glow.GetFloat("_Shaft") == 1 && glow.GetFloat("_Blur") == 0);
+		Assert.Equal(color, glow.GetColor("_SunColor"));
+		Assert.Equal(77f / 255f, glow.GetColor("_GlowTint").a, 4);
+		Assert.Equal(infoCamera.WorldToViewportPoint(star.transform.position), (Vector3)glow.GetVector("_SunPosition"));
 		var rotation = star.objectRotation;
 		EngineHost.RunFrames(30);
 		Assert.Equal(2f, Quaternion.Angle(rotation, star.objectRotation), 1);
@@ -136,9 +147,10 @@ public class DetailModeTests : System.IDisposable
 		var sun = Open<SunInfoObject>(ObjectsDB.GetPlanet("Sun"));
 		var effect = infoCamera.GetComponent<SunSurfaceEffect>();
 		var color = new Color(1f, 173f / 255f, 82f / 255f, 70f / 255f);
-		Assert.Equal(color, effect.sunColor);
-		Assert.Equal(color, effect.glowTint);
-		Assert.True(effect.enabled && effect.enableBlur && effect.enableShaft);
+		var glow = GlowMaterial(effect);
+		Assert.Equal(color, glow.GetColor("_SunColor"));
+		Assert.Equal(color, glow.GetColor("_GlowTint"));
+		Assert.True(effect.enabled && glow.GetFloat("_Blur") == 1 && glow.GetFloat("_Shaft") == 1);
 		Assert.Equal(1.5f, sun.beginScale);
 		Assert.NotNull(sun.transform.Find("Sun(Clone)/Surface"));
 	}

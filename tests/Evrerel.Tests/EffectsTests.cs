@@ -64,7 +64,11 @@ public class EffectsTests : IDisposable
 
 		Assert.False(Shader.IsKeywordEnabled("BLUR_ON"));
 		Assert.True(sky.enabled && hud.enabled);
-		Assert.Equal(0, sky.renderCount);
+		Assert.Equal(2, sky.renderCount);
+		// InfoViewer lists its info camera on showing a model, and the engine draws it.
+		var info = GameObject.Find("/InfoViewer").GetComponent<InfoViewer>().infoCamera;
+		CamerasEffectsManager.Instance.AddMainCamera(info);
+		Assert.True(info.enabled);
 		Assert.Null(CamerasEffectsManager.Instance.rt);
 		Assert.Null(Shader.GetGlobalTexture("_BluredTargetTexture"));
 	}
@@ -87,7 +91,7 @@ public class EffectsTests : IDisposable
 		Assert.Equal(new[] { sky, info }, m.mainCameras);
 		EngineHost.Frame();
 		Assert.Equal(1, info.renderCount);
-		Assert.Equal(1, hud.renderCount);
+		Assert.Equal(2, hud.renderCount);
 		Assert.Same(m.rt, info.targetTexture);
 
 		// Blur turned off: the listed cameras draw on screen again.
@@ -98,7 +102,7 @@ public class EffectsTests : IDisposable
 		Assert.Null(sky.targetTexture);
 		Assert.Null(info.targetTexture);
 		Assert.Null(m.rt);
-		Assert.Equal(2, sky.renderCount);
+		Assert.Equal(3, sky.renderCount);
 	}
 
 	[Fact]

@@ -51,9 +51,7 @@ namespace UnityEngine
 			World.StepCoroutines(false);
 			foreach (MonoBehaviour mb in all) if (mb.started && mb.isActiveAndEnabled) World.Call(mb, "LateUpdate");
 			var cameras = Object.FindAll<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).OrderBy(c => c.depth).ToList();
-			foreach (Camera cam in cameras)
-				foreach (Component c in cam.gameObject.components.ToArray())
-					if (c is MonoBehaviour mb && mb.isActiveAndEnabled) World.Call(mb, "OnPreRender");
+			foreach (Camera cam in cameras) cam.Render();
 			World.StepCoroutines(true);
 			World.ProcessDestroys();
 			SceneManager.Step();

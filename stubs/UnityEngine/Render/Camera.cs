@@ -1,4 +1,5 @@
-// Engine stand-in: Camera with real projection math (view space right-handed, -z forward); Render draws nothing.
+// Engine stand-in: Camera with real projection math (view space right-handed, -z forward); Render draws nothing
+// but sends OnPreRender and OnRenderImage to the camera's enabled behaviours, as the engine does.
 using System;
 using System.Linq;
 
@@ -91,7 +92,19 @@ namespace UnityEngine
 			return new Vector3((c.x / c.w + 1f) * 0.5f, (c.y / c.w + 1f) * 0.5f, -v.z);
 		}
 
-		public void Render() { renderCount++; }
+		public void Render()
+		{
+			MonoBehaviour[] behaviours = gameObject.components.OfType<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToArray();
+			foreach (MonoBehaviour b in behaviours) World.Call(b, "OnPreRender");
+			renderCount++;
+			RenderTexture source = RenderTexture.GetTemporary(pixelWidth, pixelHeight, 24);
+			foreach (MonoBehaviour b in behaviours)
+			{
+				System.Reflection.MethodInfo m = World.FindMethod(b.GetType(), "OnRenderImage", 2);
+				if (m != null && !b.destroyed) World.Invoke(m, b, new object[] { source, target });
+			}
+			RenderTexture.ReleaseTemporary(source);
+		}
 
 		public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer)
 		{

@@ -63,6 +63,7 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; textures.TryGetValue(name, out t); return t; }
 		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
+		public Vector4 GetVector(string name) { Vector4 v; vectors.TryGetValue(name, out v); return v; }
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
 		public Vector2 GetTextureOffset(string name) { Vector2 v; offsets.TryGetValue(name, out v); return v; }
 		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }

@@ -51,9 +51,19 @@ namespace Evrerel.StarWalk
 			set
 			{
 				camerasActive = value;
+				// Paired with CamerasEffectsManager as InfoViewer pairs the HUD camera, since it draws its listed cameras itself.
 				foreach (var c in cameras)
 				{
-					c.enabled = value;
+					if (value)
+					{
+						c.enabled = true;
+						CamerasEffectsManager.Instance.AddMainCamera(c);
+					}
+					else
+					{
+						CamerasEffectsManager.Instance.RemoveMainCamera(c);
+						c.enabled = false;
+					}
 				}
 			}
 		}

@@ -11,9 +11,21 @@ namespace Evrerel.StarWalk
 		public bool enableBlur;
 		public bool enableShaft;
 
+		Material material;
+
+		// Draws the image through the glow material, centred on the star's place on this camera's view.
 		void OnRenderImage(RenderTexture source, RenderTexture destination)
 		{
-			Graphics.Blit(source, destination);
+			if (material == null)
+			{
+				material = new Material(Shader.Find("Hidden/SunSurface"));
+			}
+			material.SetColor("_SunColor", sunColor);
+			material.SetColor("_GlowTint", glowTint);
+			material.SetVector("_SunPosition", GetComponent<Camera>().WorldToViewportPoint(sunTransform.position));
+			material.SetFloat("_Blur", enableBlur ? 1 : 0);
+			material.SetFloat("_Shaft", enableShaft ? 1 : 0);
+			Graphics.Blit(source, destination, material);
 		}
 	}
 }
