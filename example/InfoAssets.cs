@@ -1,4 +1,4 @@
-// The host's part for detail mode: info model prefabs, their model bundles and blank planet textures.
+// The host's part for detail mode: info model prefabs and their model bundles; the planet textures ship under 001_Evrerel/Resources.
 using Evrerel.StarWalk;
 using UnityEngine;
 
@@ -8,17 +8,10 @@ public static partial class GameHost
 	{
 		foreach (string s in new[] { "Solid", "Bump", "Clouds", "BumpClouds" })
 			EngineHost.RegisterAsset("Shaders/" + s, Shader.Find("Planets/" + s));
-		// Mercury has neither bump nor clouds, Mars bump only, Venus clouds only, Earth both.
-		foreach (string s in new[] { "Sun", "Mercury", "Venus", "Earth", "Mars", "Jupiter", "Saturn", "Uranus", "Neptune" })
-			Blank("Textures/Planets/Main/" + s);
-		Blank("Textures/Planets/Bump/Earth");
-		Blank("Textures/Planets/Bump/Mars");
-		Blank("Textures/Planets/Clouds/Earth");
-		Blank("Textures/Planets/Clouds/Venus");
-		Blank("Textures/Planets/Rings/SaturnRings");
-
 		const string folder = "Prefabs/InfoObjects/";
-		EngineHost.RegisterPrefab(folder + "PlanetInfo", BuildPlanetInfo);
+		// InfoViewer tries a planet's own prefab first: only Saturn's has rings.
+		EngineHost.RegisterPrefab(folder + "PlanetInfo", delegate { return BuildPlanetInfo("PlanetInfo", false); });
+		EngineHost.RegisterPrefab(folder + "Saturn", delegate { return BuildPlanetInfo("Saturn", true); });
 		EngineHost.RegisterPrefab(folder + "StarInfo", delegate { return InfoModel<StarInfoObject>("StarInfo"); });
 		EngineHost.RegisterPrefab(folder + "Sun", delegate { return InfoModel<SunInfoObject>("Sun"); });
 		EngineHost.RegisterPrefab(folder + "SatelliteInfo", delegate { return InfoModel<SatelliteInfoObject>("SatelliteInfo"); });
@@ -51,13 +44,14 @@ public static partial class GameHost
 		return g;
 	}
 
-	static GameObject BuildPlanetInfo()
+	static GameObject BuildPlanetInfo(string name, bool rings)
 	{
-		var g = new GameObject("PlanetInfo");
+		var g = new GameObject(name);
 		var p = g.AddComponent<PlanetInfoObject>();
 		p.surface = MeshPart("Surface", g.transform, "Planets/Solid");
 		p.atmosphere = MeshPart("Atmosphere", g.transform, "Planets/Atmosphere");
-		p.rings = MeshPart("Rings", g.transform, "Planets/Rings");
+		if (rings)
+			p.rings = MeshPart("Rings", g.transform, "Planets/Rings");
 		return g;
 	}
 

@@ -1,4 +1,4 @@
-// The host's part for the sky layers: constellation meshes and art bundles, the bundled DSO texture (placeholders).
+// The host's part for the sky layers: constellation meshes and art bundles (placeholders).
 using UnityEngine;
 
 public static partial class GameHost
@@ -15,6 +15,5 @@ public static partial class GameHost
 		}
 		foreach (string c in ConstellationArt)
 			Blank(Utils.GetAssetBundlesPath("Constellations/" + c) + "/" + c, 512, 512);
-		Blank("Textures/DSO/Small/M42", 256, 256);
 	}
 }

@@ -142,10 +142,8 @@ public class SkyLayerTests
 		EngineHost.Frame();
 		var layer = GameObject.Find("/Sky/DSO").transform;
 		Assert.Equal(5, layer.childCount);
-		UnityEngine.Object m42;
-		EngineHost.TryGetAsset("Textures/DSO/Small/M42", out m42);
 		Assert.True(layer.Find("M42").gameObject.activeSelf);
-		Assert.Same(m42, layer.Find("M42").GetComponent<Renderer>().sharedMaterial.GetTexture("_MainTex"));
+		Assert.Same(Resources.Load("Textures/DSO/Small/M42"), layer.Find("M42").GetComponent<Renderer>().sharedMaterial.GetTexture("_MainTex"));
 		var downloaded = new[] { "M31", "M45", "M13" };
 		foreach (string tag in downloaded)
 			Assert.False(layer.Find(tag).gameObject.activeSelf);
