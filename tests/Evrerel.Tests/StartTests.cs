@@ -20,6 +20,10 @@ public class StartTests
 	public void LoadingScreenLoadsTheSkyAndCloses()
 	{
 		GameHost.Setup();
+		// A finalizer or a native message may hand work over before any frame: it runs on the main loop.
+		int mainThread = System.Environment.CurrentManagedThreadId, ranOn = 0;
+		System.Threading.Tasks.Task.Run(() => Dispatcher.Add(() => ranOn = System.Environment.CurrentManagedThreadId)).Wait();
+		Assert.Null(GameObject.Find("Dispatcher"));
 		GameHost.StartGame();
 		var widths = new List<float>();
 		GameObject loadingCamera = null;
@@ -35,6 +39,7 @@ public class StartTests
 		});
 
 		Assert.True(up);
+		Assert.Equal(mainThread, ranOn);
 		Assert.Contains("RunApplication Start", EngineHost.Log);
 		Assert.Contains("RunApplication.LoadLevel: Sky", EngineHost.Log);
 		Assert.True(widths.Count >= 2 && widths.Last() > widths.First() && widths.Last() <= Screen.width);

@@ -10,20 +10,21 @@ namespace Evrerel
 	public static class Dispatcher
 	{
 		private static readonly Queue<Action> queue = new Queue<Action>();
-		private static DispatcherRunner runner;
-
+		// Any thread may add; the runner that drains the queue is made on the main loop as the game loads.
 		public static void Add(Action action)
 		{
 			lock (queue)
 			{
 				queue.Enqueue(action);
-				if (runner == null)
-				{
-					var go = new GameObject("Dispatcher");
-					UnityEngine.Object.DontDestroyOnLoad(go);
-					runner = go.AddComponent<DispatcherRunner>();
-				}
 			}
+		}
+
+		[RuntimeInitializeOnLoadMethod]
+		static void CreateRunner()
+		{
+			var go = new GameObject("Dispatcher");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			go.AddComponent<DispatcherRunner>();
 		}
 
 		internal static void Run()

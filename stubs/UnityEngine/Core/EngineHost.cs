@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -9,6 +10,7 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		static bool loaded;
 
 		public static List<string> Log { get; } = new List<string>();
 		public static bool EchoLog { get; set; }
@@ -19,6 +21,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			World.Clear();
+			loaded = false;
 			foreach (Object a in assets.Values) if (a is GameObject g) MarkDestroyed(g);
 			assets.Clear();
 			SceneManager.Reset();
@@ -40,6 +43,14 @@ namespace UnityEngine
 		public static void Frame(float deltaTime = 1f / 30f)
 		{
 			Time.Advance(deltaTime);
+			if (!loaded)
+			{
+				loaded = true;
+				foreach (var m in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
+					.SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					.Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)))
+					World.Invoke(m, null, null);
+			}
 			MonoBehaviour[] all = World.Behaviours();
 			foreach (MonoBehaviour mb in all) if (mb.awoken && mb.isActiveAndEnabled && !mb.started) Start(mb);
 			foreach (MonoBehaviour mb in all)

@@ -171,4 +171,8 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
+
+	// The engine calls these static methods on its main loop as the game loads (here: the first frame after Reset).
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
