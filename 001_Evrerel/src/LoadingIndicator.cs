@@ -64,8 +64,6 @@ public class LoadingIndicator
 		{
 			return;
 		}
-		// One world unit is one screen pixel under the loading camera; the bar grows from the
-		// left edge along the bottom of the screen.
 		float width = Screen.width * this.progress;
 		float height = barHeight * Evrerel.Interface.Control.PixelScale;
 		bar.transform.localScale = new Vector3(width, height, 1);

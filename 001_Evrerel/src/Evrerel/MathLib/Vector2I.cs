@@ -1,8 +1,8 @@
 namespace Evrerel.MathLib
 {
-	public struct Vector2I
-	{
-		public int x;
-		public int y;
-	}
+    public struct Vector2I
+    {
+        public int x;
+        public int y;
+    }
 }

@@ -1,13 +1,13 @@
 namespace Evrerel.StarWalk
 {
-	public class SelectedObject
-	{
-		public SkyObjectType type;
-		public int number;
+    public class SelectedObject
+    {
+        public SkyObjectType type;
+        public int number;
 
-		public bool IsType(SkyObjectType t)
-		{
-			return type == t;
-		}
-	}
+        public bool IsType(SkyObjectType t)
+        {
+            return type == t;
+        }
+    }
 }

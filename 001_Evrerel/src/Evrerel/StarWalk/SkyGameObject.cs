@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace Evrerel.StarWalk
 {
-	public abstract class SkyGameObject : MonoBehaviour
-	{
-		public abstract SkyObject SkyObject { get; }
-	}
+    public abstract class SkyGameObject : MonoBehaviour
+    {
+        public abstract SkyObject SkyObject { get; }
+    }
 }
