@@ -1,4 +1,4 @@
-// Stand-in for the game's content servers: serves the files under data/ over plain HTTP/1.1 on 127.0.0.1.
+// Stand-in for the game's content servers: serves the files under data/ to the game's proxied GETs, over plain HTTP/1.1 on 127.0.0.1.
 using System;
 using System.Globalization;
 using System.IO;
@@ -10,17 +10,17 @@ using System.Threading.Tasks;
 
 namespace SkyDataServer
 {
-    public class ContentServer : IDisposable
+    public class ContentServer
     {
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 
         public int Port { get; private set; }
         public string DataFolder { get; private set; }
 
-        public static ContentServer Start(string dataFolder = null)
+        public static ContentServer Start()
         {
             var server = new ContentServer();
-            server.DataFolder = Path.GetFullPath(dataFolder ?? Path.Combine(AppContext.BaseDirectory, "SkyDataServer", "data"));
+            server.DataFolder = Path.Combine(AppContext.BaseDirectory, "SkyDataServer", "data");
             server.listener.Start();
             server.Port = ((IPEndPoint)server.listener.LocalEndpoint).Port;
             _ = server.AcceptLoop();
@@ -31,16 +31,6 @@ namespace SkyDataServer
         public void UseAsProxy()
         {
             HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Port);
-        }
-
-        public void Stop()
-        {
-            listener.Stop();
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         async Task AcceptLoop()
@@ -80,25 +70,9 @@ namespace SkyDataServer
 
         void Respond(Stream stream, string requestLine, string ifModifiedSince)
         {
-            string[] parts = requestLine.Split(' ');
-            if (parts.Length != 3)
-            {
-                Send(stream, 400, "Bad Request", null, null);
-                return;
-            }
-            if (parts[0] != "GET")
-            {
-                Send(stream, 405, "Method Not Allowed", "Allow: GET\r\n", null);
-                return;
-            }
-            string target = parts[1];
-            if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || target.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
-                target = new Uri(target).AbsolutePath;
-            int query = target.IndexOf('?');
-            if (query >= 0)
-                target = target.Substring(0, query);
-            string file = Path.GetFullPath(Path.Combine(DataFolder, Uri.UnescapeDataString(target).TrimStart('/')));
-            if (!file.StartsWith(DataFolder + Path.DirectorySeparatorChar, StringComparison.Ordinal) || !File.Exists(file))
+            // A proxied GET names the whole URL: "GET http://content.sky-data.example/<path> HTTP/1.1".
+            string file = Path.Combine(DataFolder, new Uri(requestLine.Split(' ')[1]).AbsolutePath.TrimStart('/'));
+            if (!File.Exists(file))
             {
                 Send(stream, 404, "Not Found", null, null);
                 return;
@@ -115,24 +89,7 @@ namespace SkyDataServer
                 return;
             }
             byte[] body = File.ReadAllBytes(file);
-            Send(stream, 200, "OK", lastModified + "Content-Type: " + ContentType(file, body) + "\r\n", body);
-        }
-
-        // Gallery attachments ("<w>x<h>") have no extension: their type is read from the image header.
-        static string ContentType(string file, byte[] body)
-        {
-            switch (Path.GetExtension(file).ToLowerInvariant())
-            {
-                case ".png": return "image/png";
-                case ".jpg":
-                case ".jpeg": return "image/jpeg";
-                case ".json": return "application/json";
-                case ".txt": return "text/plain; charset=utf-8";
-                default:
-                    if (body.Length > 3 && body[0] == 0x89 && body[1] == 'P' && body[2] == 'N' && body[3] == 'G') return "image/png";
-                    if (body.Length > 1 && body[0] == 0xFF && body[1] == 0xD8) return "image/jpeg";
-                    return "application/octet-stream";
-            }
+            Send(stream, 200, "OK", lastModified, body);
         }
 
         static void Send(Stream stream, int status, string reason, string headers, byte[] body)
