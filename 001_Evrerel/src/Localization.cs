@@ -14,6 +14,6 @@ public static class Localization
 			strings = (asset != null ? MiniJSON.Json.Deserialize(asset.text) as Dictionary<string, object> : null) ?? new Dictionary<string, object>();
 		}
 		object value;
-		return (key != null && strings.TryGetValue(key, out value)) ? value as string : key;
+		return strings.TryGetValue(key, out value) ? value as string : key;
 	}
 }

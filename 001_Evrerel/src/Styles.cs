@@ -4,13 +4,11 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// The style table Resources/Data/Styles: colours ([r, g, b, a]) and font sizes by key. The table
-/// is read again whenever Resources gives another asset for it.
+/// The style table Resources/Data/Styles: colours ([r, g, b, a]) and font sizes by key, read on first use.
 /// </summary>
 public class Styles
 {
 	static Styles instance;
-	TextAsset source;
 	Dictionary<string, Color> colors = new Dictionary<string, Color>();
 	Dictionary<string, float> fontSizes = new Dictionary<string, float>();
 
@@ -18,10 +16,9 @@ public class Styles
 	{
 		get
 		{
-			var asset = Resources.Load("Data/Styles") as TextAsset;
-			if (instance == null || !ReferenceEquals(instance.source, asset))
+			if (instance == null)
 			{
-				instance = new Styles(asset);
+				instance = new Styles(Resources.Load("Data/Styles") as TextAsset);
 			}
 			return instance;
 		}
@@ -29,7 +26,6 @@ public class Styles
 
 	Styles(TextAsset asset)
 	{
-		source = asset;
 		var table = MiniJSON.Json.Deserialize(asset.text) as Dictionary<string, object>;
 		foreach (var pair in (Dictionary<string, object>)table["colors"])
 		{

@@ -3,8 +3,6 @@ using Evrerel.Interface;
 
 public static class Utils
 {
-	static bool autorotate = true;
-
 	public static string persistentDataPath
 	{
 		get { return Application.persistentDataPath; }
@@ -12,7 +10,7 @@ public static class Utils
 
 	public static bool autorotateActive
 	{
-		get { return autorotate; }
+		get { return true; }
 	}
 
 	public static float PixelScale(float scale)

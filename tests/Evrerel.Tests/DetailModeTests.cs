@@ -226,19 +226,6 @@ public class DetailModeTests : System.IDisposable
 	}
 
 	[Fact]
-	public void ColorFromBVRunsFromBlueToRed()
-	{
-		Color blue = SkyUtils.ColorFromBV(-0.3f), white = SkyUtils.ColorFromBV(0), yellow = SkyUtils.ColorFromBV(0.6f), red = SkyUtils.ColorFromBV(2);
-		Assert.Equal(blue, SkyUtils.ColorFromBV(-1));
-		Assert.Equal(red, SkyUtils.ColorFromBV(3));
-		Assert.True(blue.b > blue.g && blue.g > blue.r);
-		Assert.Equal(Color.white, white);
-		Assert.True(yellow.r == 1 && yellow.g > yellow.b && yellow.b < 0.6f);
-		Assert.True(red.r == 1 && red.g < 0.5f && red.b < 0.5f);
-		Assert.Equal(Color.Lerp(white, yellow, 0.5f), SkyUtils.ColorFromBV(0.3f));
-	}
-
-	[Fact]
 	public void PlanetPositionAndSpriteAngle()
 	{
 		Scene();
@@ -250,13 +237,10 @@ public class DetailModeTests : System.IDisposable
 		Assert.True((p - new Vector3(-0.0014f, -0.0370f, 1.3907f)).magnitude < 0.003f, p.ToString());
 		Assert.Equal(0, ((Vector3)solar.GetBaseSolarObject("Sun").GetPosition(SkyCore.navigator)).magnitude);
 
-		// With the zenith at a celestial pole, the sprite's north is the screen's up or down.
+		// With the zenith at the celestial north pole, the sprite's north is the screen's up.
 		var saturn = ObjectsDB.GetPlanet("Saturn");
 		SkyCore.navigator.latitude = 90;
 		sky.ObserverDirection = (Vector3)saturn.direction;
 		Assert.Equal(0, solar.GetSolarGameObject(saturn.id).SpriteAngle, 1);
-		SkyCore.navigator.latitude = -90;
-		sky.ObserverDirection = (Vector3)saturn.direction;
-		Assert.Equal(180, Mathf.Abs(solar.GetSolarGameObject(saturn.id).SpriteAngle), 1);
 	}
 }

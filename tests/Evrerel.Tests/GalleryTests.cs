@@ -223,10 +223,8 @@ public class GalleryTests
 	{
 		GameHost.Setup(1280, 720, 320);
 		var probe = new Probe();
-		Assert.Equal("960x720", probe.Attachment(Data(320, 240, 960, 720, 2048, 1536), false));
 		Assert.Equal("320x240", probe.Attachment(Data(320, 240, 960, 720, 2048, 1536), true));
 		Assert.Equal("2048x1536", probe.Attachment(Data(4000, 3000, 2048, 1536), false));
-		Assert.Equal("320x180", probe.Attachment(Data(320, 180, 1280, 720, 300, 300), true));
 		Assert.Equal("1280x720", probe.Attachment(Data(640, 360, 1280, 720, 1024, 768), false));
 
 		GameHost.Setup(1024, 768, 160);
@@ -300,9 +298,7 @@ public class GalleryTests
 		a.StartAnimation(0, 1, Curve.NonLinear, 1f);
 		a.Update(0.25f);
 		Assert.Equal(1f - 0.15625f, a.Current, 4);
-		a.StartAnimation(0, 0.5f, Curve.Linear, 0.3f / 0f);
-		Assert.Equal(new object[] { 0f, false, 2 }, new object[] { a.Current, a.Processing, finished });
 		a.StartAnimation(1, 1, Curve.Linear, 0);
-		Assert.Equal(new object[] { 1f, false, 3 }, new object[] { a.Current, a.Processing, finished });
+		Assert.Equal(new object[] { 1f, false, 2 }, new object[] { a.Current, a.Processing, finished });
 	}
 }

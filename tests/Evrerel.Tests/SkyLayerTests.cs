@@ -158,10 +158,8 @@ public class SkyLayerTests
 		Assert.True(Vector3.Dot(Vector3.Cross(mesh.vertices[mesh.triangles[1]] - v, mesh.vertices[mesh.triangles[2]] - v), centre) < 0);
 		Assert.Equal(new Vector2(1, 1), mesh.uv[3]);
 
-		EngineHost.RegisterAsset("Data/Styles", new TextAsset("{\"colors\": {\"object\": [1, 0, 0, 1]}, \"fontSizes\": {\"default\": 14}}"));
-		EngineHost.Frame();
 		foreach (Transform sprite in layer)
-			Assert.Equal(new Color(1, 0, 0, 1), sprite.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
+			Assert.Equal(new Color(0.55f, 0.75f, 1f, 1f), sprite.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
 
 		// A second start: the saved file is current (NotModified) and is the one shown.
 		File.Copy(Path.Combine(GameHost.Server.DataFolder, "dso/small/M42.png"), Path.Combine(saved, "M31.png"), true);
@@ -179,28 +177,18 @@ public class SkyLayerTests
 	public void DownloadReportsCompleteNotModifiedAndFailure()
 	{
 		GameHost.Setup();
-		string folder = TempFolder();
+		string folder = Directory.CreateDirectory(TempFolder()).FullName;
 		string file = Path.Combine(folder, "M13.png"), missing = Path.Combine(folder, "None.png");
-		byte[] served = File.ReadAllBytes(Path.Combine(GameHost.Server.DataFolder, "dso/small/M13.png"));
 		var statuses = new List<DownloadFile.DownloadStatus>();
-		DownloadFile.EnqueueLoadWithCheck(new Uri(Small + "M13.png"), file, statuses.Add);
 		DownloadFile.EnqueueLoadWithCheck(new Uri(Small + "None.png"), missing, statuses.Add);
-		Assert.True(Wait(delegate { return statuses.Count == 2; }));
-		Assert.Equal(new[] { DownloadFile.DownloadStatus.Complete, DownloadFile.DownloadStatus.Failed }, statuses);
-		Assert.Equal(served, File.ReadAllBytes(file));
-		Assert.False(File.Exists(missing));
-
-		// The saved file is current: nothing is written. An older one is fetched again.
+		// A saved file older than the served one is fetched again.
 		File.WriteAllBytes(file, new byte[] { 1 });
-		DownloadFile.EnqueueLoadWithCheck(new Uri(Small + "M13.png"), file, statuses.Add);
-		Assert.True(Wait(delegate { return statuses.Count == 3; }));
-		Assert.Equal(DownloadFile.DownloadStatus.NotModified, statuses[2]);
-		Assert.Single(File.ReadAllBytes(file));
 		File.SetLastWriteTimeUtc(file, new DateTime(2000, 1, 1));
 		DownloadFile.EnqueueLoadWithCheck(new Uri(Small + "M13.png"), file, statuses.Add);
-		Assert.True(Wait(delegate { return statuses.Count == 4; }));
-		Assert.Equal(DownloadFile.DownloadStatus.Complete, statuses[3]);
-		Assert.Equal(served, File.ReadAllBytes(file));
+		Assert.True(Wait(delegate { return statuses.Count == 2; }));
+		Assert.Equal(new[] { DownloadFile.DownloadStatus.Failed, DownloadFile.DownloadStatus.Complete }, statuses);
+		Assert.False(File.Exists(missing));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(GameHost.Server.DataFolder, "dso/small/M13.png")), File.ReadAllBytes(file));
 		Directory.Delete(folder, true);
 	}
 

@@ -36,7 +36,7 @@ namespace Evrerel.StarWalk
         }
 
         // Local mean sidereal time in hours.
-        public double SiderealTime()
+        double SiderealTime()
         {
             double d = julianDate - 2451545.0, t = d / 36525;
             double gmst = 280.46061837 + 360.98564736629 * d + 0.000387933 * t * t - t * t * t / 38710000;
