@@ -88,7 +88,6 @@ public static partial class GameHost
 		// Components whose Awake reads the tree come after it, so BuildSky also works outside a scene load.
 		var skyViewer = Make("SkyViewer", null);
 		var mainCamera = MakeCamera("MainCamera", skyViewer.transform, 0);
-		mainCamera.gameObject.tag = "MainCamera";
 		skyViewer.AddComponent<SkyViewerScript>();
 		Make("Selection", null, typeof(SelectionScript));
 

@@ -5,9 +5,9 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+	public enum ThreadPriority { BelowNormal = 1, High = 4 }
 
-	public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+	public enum UserAuthorization { WebCam = 1 }
 
 	public static class Application
 	{

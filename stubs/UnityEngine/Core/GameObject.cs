@@ -10,16 +10,11 @@ namespace UnityEngine
 		internal readonly Transform m_transform;
 		internal bool m_active = true;
 		internal bool isAsset;
-		internal bool dontDestroy;
 
 		public int layer { get; set; }
-		public string tag { get; set; }
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
-			tag = "Untagged";
 			this.name = name;
 			World.objects.Add(this);
 			m_transform = new Transform();
@@ -32,8 +27,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public bool activeSelf { get { return m_active; } }
 
@@ -81,19 +74,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			var list = new List<T>();
-			foreach (Component c in components) if (!c.destroyed && c is T t) list.Add(t);
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -132,18 +112,16 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName) { Deliver(methodName, null, false, false); }
-		public void SendMessage(string methodName, object value) { Deliver(methodName, value, true, false); }
-		public void BroadcastMessage(string methodName) { Deliver(methodName, null, false, true); }
-		public void BroadcastMessage(string methodName, object parameter) { Deliver(methodName, parameter, true, true); }
+		public void SendMessage(string methodName, object value) { Deliver(methodName, value, false); }
+		public void BroadcastMessage(string methodName, object parameter) { Deliver(methodName, parameter, true); }
 
-		void Deliver(string methodName, object arg, bool hasArg, bool broadcast)
+		void Deliver(string methodName, object arg, bool broadcast)
 		{
 			var targets = new List<Component>();
 			if (broadcast) Gather(this, false, targets);
 			else targets.AddRange(components);
 			bool received = false;
-			foreach (Component c in targets) if (World.Send(c, methodName, arg, hasArg)) received = true;
+			foreach (Component c in targets) if (World.Send(c, methodName, arg)) received = true;
 			if (!received) Debug.LogError((broadcast ? "BroadcastMessage " : "SendMessage ") + methodName + " has no receiver!");
 		}
 	}

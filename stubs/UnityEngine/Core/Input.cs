@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
@@ -15,15 +15,15 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+		Backspace = 8
 	}
 
 	public static class Input
 	{
 		static Vector3 mouse;
-		static readonly bool[] buttons = new bool[3], previous = new bool[3];
+		static readonly bool[] buttons = new bool[3];
 		static Touch[] currentTouches = new Touch[0];
-		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static float scroll;
 
 		public static Vector3 mousePosition { get { return mouse; } }
@@ -41,10 +41,8 @@ namespace UnityEngine
 			return false;
 		}
 		public static bool GetMouseButton(int button) { return Valid(button) && Down(button); }
-		public static bool GetMouseButtonDown(int button) { return Valid(button) && Down(button) && !previous[button]; }
 
-		static int Button(KeyCode key) { return key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? key - KeyCode.Mouse0 : -1; }
-		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key) || GetMouseButtonDown(Button(key)); }
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scroll : 0f; }
 
@@ -58,11 +56,9 @@ namespace UnityEngine
 		internal static void PressKey(KeyCode key) { keysDown.Add(key); }
 		internal static void SetScroll(float delta) { scroll = delta; }
 
-		// After each frame: edges are measured against this frame; keys, scroll and touches last one frame.
+		// After each frame: keys, scroll and touches last one frame.
 		internal static void EndFrame()
 		{
-			for (int i = 0; i < 3; i++) previous[i] = Down(i);
-			keysUp = keysDown;
 			keysDown = new HashSet<KeyCode>();
 			scroll = 0f;
 			currentTouches = new Touch[0];
@@ -71,9 +67,8 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			mouse = Vector3.zero;
-			for (int i = 0; i < 3; i++) buttons[i] = previous[i] = false;
+			for (int i = 0; i < 3; i++) buttons[i] = false;
 			keysDown.Clear();
-			keysUp.Clear();
 			scroll = 0f;
 			currentTouches = new Touch[0];
 		}

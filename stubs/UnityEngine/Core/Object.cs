@@ -70,7 +70,6 @@ namespace UnityEngine
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			dst.layer = src.layer;
-			dst.tag = src.tag;
 			dst.m_active = src.m_active;
 			Transform st = src.transform, dt = dst.transform;
 			dt.m_localPosition = st.m_localPosition;
@@ -141,11 +140,8 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj) { World.DestroyNow(obj, true); }
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target is Component c ? c.gameObject : null);
-			if (go != null) go.transform.root.gameObject.dontDestroy = true;
-		}
+		// Scenes load additively (the game's only mode): nothing is torn down on a load.
+		public static void DontDestroyOnLoad(Object target) { }
 
 		internal static List<T> FindAll<T>() where T : class
 		{

@@ -4,20 +4,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Additive = 1 }
 
 	public static class SceneManager
 	{
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<KeyValuePair<AsyncOperation, Action>> loads = new List<KeyValuePair<AsyncOperation, Action>>();
 
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			if (!Known(sceneName)) return null;
 			var op = new AsyncOperation();
-			loads.Add(new KeyValuePair<AsyncOperation, Action>(op, delegate { Build(sceneName, mode); }));
+			loads.Add(new KeyValuePair<AsyncOperation, Action>(op, delegate { Build(sceneName); }));
 			return op;
 		}
 
@@ -28,11 +26,8 @@ namespace UnityEngine.SceneManagement
 			return false;
 		}
 
-		static void Build(string sceneName, LoadSceneMode mode)
+		static void Build(string sceneName)
 		{
-			if (mode == LoadSceneMode.Single)
-				foreach (GameObject g in World.objects.ToArray())
-					if (!g.destroyed && (object)g.transform.m_parent == null && !g.dontDestroy) World.DestroyNow(g, true);
 			World.Suspend();
 			try { scenes[sceneName](); }
 			catch (Exception e) { Debug.LogError(e.ToString()); }

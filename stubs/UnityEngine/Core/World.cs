@@ -54,15 +54,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static bool Send(Component c, string message, object arg, bool hasArg)
+		internal static bool Send(Component c, string message, object arg)
 		{
 			if (!(c is MonoBehaviour) || c.destroyed) return false;
-			MethodInfo m = null;
-			if (hasArg)
-			{
-				m = FindMethod(c.GetType(), message, 1);
-				if (m != null && arg != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) m = null;
-			}
+			MethodInfo m = FindMethod(c.GetType(), message, 1);
+			if (m != null && arg != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) m = null;
 			if (m == null) m = FindMethod(c.GetType(), message, 0);
 			if (m == null) return false;
 			Invoke(m, c, m.GetParameters().Length == 1 ? new[] { arg } : null);

@@ -10,11 +10,6 @@ namespace UnityEngine
 			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "Info", 8 }, { "Glow", 9 }
 		};
 
-		int mask;
-		public int value { get { return mask; } set { mask = value; } }
-		public static implicit operator int(LayerMask m) { return m.mask; }
-		public static implicit operator LayerMask(int i) { LayerMask m; m.mask = i; return m; }
-
 		public static int NameToLayer(string layerName)
 		{
 			int l;

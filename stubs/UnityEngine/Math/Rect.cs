@@ -8,24 +8,15 @@ namespace UnityEngine
 	{
 		float mx, my, mw, mh;
 		public Rect(float x, float y, float width, float height) { mx = x; my = y; mw = width; mh = height; }
-		public Rect(Vector2 position, Vector2 size) { mx = position.x; my = position.y; mw = size.x; mh = size.y; }
 
-		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-		public float x { get { return mx; } set { mx = value; } }
-		public float y { get { return my; } set { my = value; } }
-		public float width { get { return mw; } set { mw = value; } }
-		public float height { get { return mh; } set { mh = value; } }
-		public float xMin { get { return mx; } set { float r = xMax; mx = value; mw = r - mx; } }
-		public float yMin { get { return my; } set { float t = yMax; my = value; mh = t - my; } }
-		public float xMax { get { return mx + mw; } set { mw = value - mx; } }
-		public float yMax { get { return my + mh; } set { mh = value - my; } }
-		public Vector2 position { get { return new Vector2(mx, my); } set { mx = value.x; my = value.y; } }
-		public Vector2 size { get { return new Vector2(mw, mh); } set { mw = value.x; mh = value.y; } }
-		public Vector2 center { get { return new Vector2(mx + mw / 2f, my + mh / 2f); } set { mx = value.x - mw / 2f; my = value.y - mh / 2f; } }
-
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
+		public float x { get { return mx; } }
+		public float y { get { return my; } }
+		public float width { get { return mw; } }
+		public float height { get { return mh; } }
+		public float xMin { get { return mx; } }
+		public float yMin { get { return my; } }
+		public float xMax { get { return mx + mw; } }
+		public float yMax { get { return my + mh; } }
 
 		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
 		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }

@@ -9,10 +9,7 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
-
-		public byte[] bytes { get { return (byte[])data.Clone(); } }
 
 		public string text
 		{
@@ -60,8 +57,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-
 		public static void UnloadAsset(Object assetToUnload)
 		{
 			foreach (var kv in new List<KeyValuePair<string, Object>>(loaded))
@@ -99,8 +94,6 @@ namespace UnityEngine
 			Object asset;
 			return !unloaded && EngineHost.TryGetAsset(path + "/" + name, out asset) ? asset : null;
 		}
-
-		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name) as T; }
 
 		public void Unload(bool unloadAllLoadedObjects) { unloaded = true; loaded.Remove(this); }
 	}

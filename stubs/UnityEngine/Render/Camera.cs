@@ -7,14 +7,11 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		float? customAspect;
-		Matrix4x4? customProjection;
 		RenderTexture target;
-		internal RenderBuffer? targetColor, targetDepth;
 
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
+		public float nearClipPlane { get; } = 0.3f;
+		public float farClipPlane { get; } = 1000f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
@@ -25,15 +22,7 @@ namespace UnityEngine
 		public RenderTexture targetTexture
 		{
 			get { return target; }
-			set { target = value; targetColor = targetDepth = null; }
-		}
-
-		// The first enabled camera tagged "MainCamera".
-		public static Camera main { get { return Live().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
-
-		static System.Collections.Generic.IEnumerable<Camera> Live()
-		{
-			return FindAll<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy);
+			set { target = value; }
 		}
 
 		public Rect pixelRect
@@ -44,11 +33,6 @@ namespace UnityEngine
 				Rect r = rect;
 				return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
 			}
-			set
-			{
-				float w = target != null ? target.width : Screen.width, h = target != null ? target.height : Screen.height;
-				rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
-			}
 		}
 
 		public int pixelWidth { get { return (int)Math.Round(pixelRect.width); } }
@@ -56,22 +40,18 @@ namespace UnityEngine
 
 		public float aspect
 		{
-			get { return customAspect ?? (pixelHeight > 0 ? pixelWidth / (float)pixelHeight : 1f); }
-			set { customAspect = value; }
+			get { return pixelHeight > 0 ? pixelWidth / (float)pixelHeight : 1f; }
 		}
 
 		public Matrix4x4 projectionMatrix
 		{
 			get
 			{
-				if (customProjection.HasValue)
-					return customProjection.Value;
 				if (!orthographic)
 					return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
 				float s = orthographicSize, a = aspect;
 				return Matrix4x4.Ortho(-s * a, s * a, -s, s, nearClipPlane, farClipPlane);
 			}
-			set { customProjection = value; }
 		}
 
 		public Matrix4x4 worldToCameraMatrix
@@ -106,11 +86,7 @@ namespace UnityEngine
 			RenderTexture.ReleaseTemporary(source);
 		}
 
-		public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer)
-		{
-			targetColor = colorBuffer;
-			targetDepth = depthBuffer;
-		}
+		public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer) { }
 
 	}
 }

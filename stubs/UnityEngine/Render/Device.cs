@@ -39,7 +39,7 @@ namespace UnityEngine
 	}
 
 	// The Java class is the loaded C# type whose full name equals the class name; calls go to its methods by reflection.
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		object target;
 
@@ -60,8 +60,6 @@ namespace UnityEngine
 				return (ReturnType)r;
 			return (ReturnType)Convert.ChangeType(r, typeof(ReturnType));
 		}
-
-		public void Dispose() { target = null; }
 
 		object Invoke(string methodName, object[] args)
 		{

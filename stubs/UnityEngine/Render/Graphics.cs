@@ -14,13 +14,11 @@ namespace UnityEngine
 
 		public static void PushMatrix() { }
 		public static void PopMatrix() { }
-		public static void LoadPixelMatrix() { }
 		public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Vertex3(float x, float y, float z) { }
 		public static void TexCoord2(float x, float y) { }
-		public static void Color(Color c) { }
 
 	}
 }

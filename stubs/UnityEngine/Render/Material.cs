@@ -1,4 +1,4 @@
-// Engine stand-in: Material and Shader; they keep their properties and keywords, nothing is drawn.
+// Engine stand-in: Material and Shader; they keep their colours, floats, textures, vectors and global keywords, nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -38,9 +38,6 @@ namespace UnityEngine
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-		readonly HashSet<string> keywords = new HashSet<string>();
 		internal Renderer owner;
 
 		public Material(Shader shader) { this.shader = shader; name = ""; }
@@ -53,8 +50,8 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+		public Vector2 mainTextureOffset { set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { set { SetTextureScale("_MainTex", value); } }
 
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Color GetColor(string name) { Color c; colors.TryGetValue(name, out c); return c; }
@@ -64,23 +61,14 @@ namespace UnityEngine
 		public Texture GetTexture(string name) { Texture t; textures.TryGetValue(name, out t); return t; }
 		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
 		public Vector4 GetVector(string name) { Vector4 v; vectors.TryGetValue(name, out v); return v; }
-		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
-		public Vector2 GetTextureOffset(string name) { Vector2 v; offsets.TryGetValue(name, out v); return v; }
-		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
-		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : Vector2.one; }
+		public void SetTextureOffset(string name, Vector2 value) { }
+		public void SetTextureScale(string name, Vector2 value) { }
 		public bool SetPass(int pass) { return true; }
-
-		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
 		public void CopyPropertiesFromMaterial(Material mat)
 		{
 			shader = mat.shader;
 			Copy(mat.colors, colors); Copy(mat.floats, floats); Copy(mat.textures, textures); Copy(mat.vectors, vectors);
-			Copy(mat.offsets, offsets); Copy(mat.scales, scales);
-			keywords.Clear();
-			keywords.UnionWith(mat.keywords);
 		}
 
 		static void Copy<T>(Dictionary<string, T> from, Dictionary<string, T> to)

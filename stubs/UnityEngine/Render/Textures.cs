@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+	public enum TextureWrapMode { Clamp = 1 }
+	public enum RenderTextureFormat { ARGBHalf = 2, Default = 7 }
 
 	public class Texture : Object
 	{
@@ -69,8 +69,7 @@ namespace UnityEngine
 	public struct RenderBuffer
 	{
 		internal RenderTexture owner;
-		internal bool isDepth;
-		internal RenderBuffer(RenderTexture owner, bool isDepth) { this.owner = owner; this.isDepth = isDepth; }
+		internal RenderBuffer(RenderTexture owner) { this.owner = owner; }
 	}
 
 	public class RenderTexture : Texture
@@ -80,10 +79,9 @@ namespace UnityEngine
 		public static RenderTexture active { get; set; }
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
-		public RenderBuffer colorBuffer { get { return new RenderBuffer(this, false); } }
-		public RenderBuffer depthBuffer { get { return new RenderBuffer(this, true); } }
+		public RenderBuffer colorBuffer { get { return new RenderBuffer(this); } }
+		public RenderBuffer depthBuffer { get { return new RenderBuffer(this); } }
 
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
 		{
 			this.width = width;
@@ -108,7 +106,6 @@ namespace UnityEngine
 				pool.Add(temp);
 		}
 
-		public bool Create() { return true; }
 		public void DiscardContents() { }
 		public void DiscardContents(bool discardColor, bool discardDepth) { }
 
@@ -136,7 +133,6 @@ namespace UnityEngine
 		public static WebCamDevice[] devices { get { return (WebCamDevice[])hostDevices.Clone(); } }
 		public static void SetDevices(params WebCamDevice[] devices) { hostDevices = devices ?? new WebCamDevice[0]; }
 
-		public WebCamTexture() : this("") { }
 		public WebCamTexture(string deviceName) { this.deviceName = deviceName; }
 
 		public string deviceName { get; set; }
@@ -147,7 +143,6 @@ namespace UnityEngine
 
 		public void Play() { isPlaying = started = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 
 		internal static void ResetState()
 		{

@@ -6,18 +6,16 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IEngineAwaitable, IDisposable
+	public class WWW : IEngineAwaitable
 	{
 		static readonly object gate = new object();
 		static HttpClient client;
 		static IWebProxy clientProxy;
 
-		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		byte[] data;
 		string err;
@@ -38,13 +36,11 @@ namespace UnityEngine
 				done = true;
 				return;
 			}
-			Task.Run(() => Send(postData, headers));
+			Task.Run(() => Send(headers));
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return done; } }
 		public bool keepWaiting { get { return !done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? err : null; } }
 		public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
 		public Dictionary<string, string> responseHeaders { get { return done ? headers : new Dictionary<string, string>(); } }
@@ -69,8 +65,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Dispose() { cancel.Cancel(); }
-
 		static HttpClient Client()
 		{
 			lock (gate)
@@ -85,18 +79,15 @@ namespace UnityEngine
 			}
 		}
 
-		async Task Send(byte[] postData, Dictionary<string, string> sendHeaders)
+		async Task Send(Dictionary<string, string> sendHeaders)
 		{
 			try
 			{
-				var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
-				if (postData != null)
-					req.Content = new ByteArrayContent(postData);
+				var req = new HttpRequestMessage(HttpMethod.Get, url);
 				if (sendHeaders != null)
 					foreach (var h in sendHeaders)
-						if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
-							req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-				using (HttpResponseMessage resp = await Client().SendAsync(req, cancel.Token))
+						req.Headers.TryAddWithoutValidation(h.Key, h.Value);
+				using (HttpResponseMessage resp = await Client().SendAsync(req))
 				{
 					int code = (int)resp.StatusCode;
 					headers["STATUS"] = "HTTP/" + resp.Version.ToString(2) + " " + code + " " + resp.ReasonPhrase;
