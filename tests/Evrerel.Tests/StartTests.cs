@@ -22,7 +22,9 @@ public class StartTests
 		GameHost.Setup();
 		// A finalizer or a native message may hand work over before any frame: it runs on the main loop.
 		int mainThread = System.Environment.CurrentManagedThreadId, ranOn = 0;
-		System.Threading.Tasks.Task.Run(() => Dispatcher.Add(() => ranOn = System.Environment.CurrentManagedThreadId)).Wait();
+		var other = new System.Threading.Thread(() => Dispatcher.Add(() => ranOn = System.Environment.CurrentManagedThreadId));
+		other.Start();
+		other.Join();
 		Assert.Null(GameObject.Find("Dispatcher"));
 		GameHost.StartGame();
 		var widths = new List<float>();
