@@ -50,8 +50,8 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { set { SetTextureScale("_MainTex", value); } }
+		public Vector2 mainTextureOffset { set { } }
+		public Vector2 mainTextureScale { set { } }
 
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Color GetColor(string name) { Color c; colors.TryGetValue(name, out c); return c; }
@@ -62,7 +62,6 @@ namespace UnityEngine
 		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
 		public Vector4 GetVector(string name) { Vector4 v; vectors.TryGetValue(name, out v); return v; }
 		public void SetTextureOffset(string name, Vector2 value) { }
-		public void SetTextureScale(string name, Vector2 value) { }
 		public bool SetPass(int pass) { return true; }
 
 		public void CopyPropertiesFromMaterial(Material mat)
