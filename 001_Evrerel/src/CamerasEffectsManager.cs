@@ -334,16 +334,21 @@ public class CamerasEffectsManager : MonoBehaviour {
 		mainCameras.Sort((Camera x, Camera y) => { return x.depth.CompareTo(y.depth); });
 	}
 	public void RemoveMainCamera(Camera camera) {
-		// Removal re-enables the camera so it renders normally again.
+		// Removal re-enables the camera and points it back at the screen, so it renders normally again.
 		camera.enabled = true;
+		camera.targetTexture = null;
 		mainCameras.Remove(camera);
 	}
 	
 	public void AddPreBlurCamera(Camera camera) {
+		if(isVisualEffectsActiveHDR || isVisualEffectsActiveBlur) {
+			camera.enabled = false;
+		}
 		preBlurCameras.Add(camera);
 		preBlurCameras.Sort((Camera x, Camera y) => { return x.depth.CompareTo(y.depth); });
 	}
 	public void RemovePreBlurCamera(Camera camera) {
+		camera.enabled = true;
 		preBlurCameras.Remove(camera);
 	}
 }

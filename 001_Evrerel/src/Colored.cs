@@ -15,7 +15,7 @@ public class Colored : Control
 	public override void OnLayout()
 	{
 		finalColor = color * finalAlpha;
-		Renderer r = renderer;
+		Renderer r = GetComponent<Renderer>();
 		if (r != null && r.sharedMaterial != null)
 		{
 			r.material.color = finalColor;

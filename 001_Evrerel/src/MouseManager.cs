@@ -227,6 +227,8 @@ public static class MouseManager
 	{
 		_controls.Clear();
 		_currentControl=null;
+		_scrolledControl=null;
+		_focusControl=null;
 	}
 	
 	/// <summary>

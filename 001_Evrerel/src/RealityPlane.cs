@@ -25,7 +25,7 @@ public class RealityPlane : MonoBehaviour {
 		mf.sharedMesh.triangles = new int[6] {0, 1, 2, 2, 1, 3};
 		mf.sharedMesh.RecalculateBounds();
 
-		renderer.material = Resources.Load ("Materials/SimpleColored") as Material;
+		GetComponent<Renderer>().material = Resources.Load ("Materials/SimpleColored") as Material;
 	}
 
 	public bool Opened {
@@ -53,7 +53,7 @@ public class RealityPlane : MonoBehaviour {
 					wct = new WebCamTexture(deviceName);
 					Debug.Log (deviceName);
 					wct.Play ();
-					renderer.material.mainTexture = wct;
+					GetComponent<Renderer>().material.mainTexture = wct;
 					realityCamera.gameObject.SetActive (true);
 					gameObject.SetActive (true);
 					UpdateState ();
@@ -63,7 +63,7 @@ public class RealityPlane : MonoBehaviour {
 					wct.Stop ();
 					wct = null;
 				}
-				renderer.material.mainTexture = null;
+				GetComponent<Renderer>().material.mainTexture = null;
 				realityCamera.gameObject.SetActive (false);
 				gameObject.SetActive (false);
 			}

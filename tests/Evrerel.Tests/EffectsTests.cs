@@ -87,12 +87,22 @@ public class EffectsTests : IDisposable
 		m.RemoveMainCamera(hud);
 		m.AddMainCamera(info);
 		Assert.True(hud.enabled);
+		Assert.Null(hud.targetTexture);
 		Assert.False(info.enabled);
 		Assert.Equal(new[] { sky, info }, m.mainCameras);
 		EngineHost.Frame();
 		Assert.Equal(1, info.renderCount);
 		Assert.Equal(2, hud.renderCount);
 		Assert.Same(m.rt, info.targetTexture);
+
+		// A pre-blur camera is drawn by the manager alone while it is listed, and by the engine again after.
+		Camera flare = Cam("/FlareCamera");
+		int flareCount = flare.renderCount;
+		m.AddPreBlurCamera(flare);
+		EngineHost.Frame();
+		Assert.Equal(flareCount + 1, flare.renderCount);
+		m.RemovePreBlurCamera(flare);
+		Assert.True(flare.enabled);
 
 		// Blur turned off: the listed cameras draw on screen again.
 		Device(2, 1024, 256);
@@ -102,7 +112,7 @@ public class EffectsTests : IDisposable
 		Assert.Null(sky.targetTexture);
 		Assert.Null(info.targetTexture);
 		Assert.Null(m.rt);
-		Assert.Equal(3, sky.renderCount);
+		Assert.Equal(4, sky.renderCount);
 	}
 
 	[Fact]

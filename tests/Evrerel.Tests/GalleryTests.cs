@@ -179,16 +179,24 @@ public class GalleryTests
 		var infoButton = Find<Button>(view, Buttons + "PictureInfoButton");
 		var bar = Find<Control>(view, "GalleryNavigationBar");
 		Assert.True(Wait(delegate { return title.Text == "Core of M31" && bar.alpha == 1f; }));
+		Texture thumb = null;
 
 		EngineHost.SetMouseButton(0, true);
 		for (int x = 640; x >= 240; x -= 200)
 		{
 			EngineHost.SetMouse(new Vector2(x, 360));
 			EngineHost.Frame();
+			// Half way, the next picture shows its thumbnail.
+			if (x == 440)
+				Assert.True(Wait(delegate { thumb = Image(list, 2).material.mainTexture; return thumb.name.StartsWith("m31-wide/"); }));
 		}
 		EngineHost.SetMouseButton(0, false);
 		Assert.True(Wait(delegate { return list.CenterIndex == 2 && list.FirstVisibleItem == 2 && title.Text == "M31 with M32 and M110"; }));
 		Assert.False(infoButton.gameObject.activeSelf);
+		// The full image replaces the thumbnail, which goes.
+		Assert.True(Wait(delegate { return Image(list, 2).material.mainTexture != thumb; }));
+		EngineHost.Frame();
+		Assert.True(thumb == null);
 
 		list.ScrollToItem(0, 0, true);
 		Assert.True(Wait(delegate { return title.Text == "Andromeda Galaxy"; }));
@@ -279,6 +287,7 @@ public class GalleryTests
 		check(Mode.ASPECT_FILLPIXELPERF, 0.5f, 0.5f, -0.25f, 100, 100);
 		picture.CenteredAndPixelPerfect = true;
 		check(Mode.ASPECT_FIT, 0.5f, 0.5f, -0.25f, 100, 100);
+		check(Mode.ASPECT_FILL_TO_FIT_CALINFO, 0.75f, 0.75f, -0.125f, 100, 100);
 	}
 
 	[Fact]

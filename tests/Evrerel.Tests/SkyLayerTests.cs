@@ -78,7 +78,7 @@ public class SkyLayerTests
 		Assert.True(layer.gameObjects[4].brightness > 0.3f);
 		Assert.False(ori.gameObject.activeSelf);
 
-		// Lyra has no art bundle: no art, no light, and no second request once the bundle exists.
+		// Lyra has no art bundle: its lines show without art, and no second request once the bundle exists.
 		var lyr = layer.gameObjects[3];
 		Look(3);
 		EngineHost.RunFrames(30);
@@ -86,7 +86,7 @@ public class SkyLayerTests
 		GameHost.Blank(Utils.GetAssetBundlesPath("Constellations/Lyr") + "/Lyr");
 		EngineHost.RunFrames(30);
 		Assert.Null(lyr.imageTexture);
-		Assert.Equal(0f, lyr.brightness);
+		Assert.True(lyr.brightness > 0.3f && lyr.lines.activeSelf && !lyr.image.activeSelf);
 	}
 
 	[Fact]

@@ -24,8 +24,8 @@ public class UiTests
 
 	public class Roll : CurveRoll
 	{
-		public int clicked = -1;
-		public override Control CreateItem(int index) { return GameHost.Make("Item" + index, null, typeof(Control)).GetComponent<Control>(); }
+		public int clicked = -1, missing = -1;
+		public override Control CreateItem(int index) { return index == missing ? null : GameHost.Make("Item" + index, null, typeof(Control)).GetComponent<Control>(); }
 		public override Vector2 CurveOffset(float progress) { return new Vector2(progress * size.x, size.y / 2); }
 		public override Vector2 CurveSize(float progress) { return new Vector2(40, 40); }
 		public override void OnItemClick(int index) { clicked = index; }
@@ -85,7 +85,7 @@ public class UiTests
 		Near(-640 + 75, 360 - 37.5f, box.transform.localPosition);
 		Near(-640 + 75, 360 - 37.5f, label.transform.position);
 		Assert.Equal(0.25f, label.FinalAlpha);
-		Assert.Equal(new Color(0.25f, 0.125f, 0, 0.25f), label.renderer.material.color);
+		Assert.Equal(new Color(0.25f, 0.125f, 0, 0.25f), label.GetComponent<Renderer>().material.color);
 		box.SetActive(false);
 		box.DesignSize = new Vector2(200, 50);
 		box.SetActive(true);
@@ -192,6 +192,12 @@ public class UiTests
 		Assert.Null(roll.GetItem(5));
 		Mouse(840, 360); Mouse(840, 360, 0, false);
 		Assert.Equal(3, roll.clicked);
+		// An index with no item is passed over: the nearest item that exists takes the click.
+		roll.missing = 1;
+		roll.ResetContent();
+		root.Layout(null);
+		Mouse(460, 360); Mouse(460, 360, 0, false);
+		Assert.Equal(2, roll.clicked);
 		var first = roll.GetItem(0);
 		Mouse(640, 360); Mouse(500, 360);
 		Assert.InRange(roll.scrollPosition, 0.69f, 0.71f);

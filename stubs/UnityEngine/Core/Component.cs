@@ -10,7 +10,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.m_transform; } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		internal override string GetName() { return (object)m_gameObject == null ? base.GetName() : m_gameObject.name; }
 		internal override void SetName(string value) { if ((object)m_gameObject == null) base.SetName(value); else m_gameObject.name = value; }

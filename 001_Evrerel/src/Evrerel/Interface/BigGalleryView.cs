@@ -136,8 +136,8 @@ public class BigGalleryView : Control {
 			pictureProvider.mediaData (picture.ImageId, UpdateControlsByPictureData);
 		}
 
-		// While the info text is open, the info and share buttons stay hidden, even if the data
-		// callback has shown them.
+		// While the info text is open, the info and share buttons stay hidden; the data callback
+		// keeps them hidden too.
 		if (infoTextVisible) {
 			pictureInfoButton.SetActive (false);
 			pictureShareButton.SetActive (false);
@@ -159,7 +159,7 @@ public class BigGalleryView : Control {
 			pictureInfoButton.SetActive (false);
 		}
 		else {
-			pictureInfoButton.SetActive (true);
+			pictureInfoButton.SetActive (!infoTextVisible);
 		}
 
 		var fileName = pictureProvider.imagePath (mediaData.id);
@@ -170,7 +170,7 @@ public class BigGalleryView : Control {
 			pictureShareButton.SetActive (false);
 		}
 		else {
-			pictureShareButton.SetActive (true);
+			pictureShareButton.SetActive (!infoTextVisible);
 		}
 
 		Uri uriResult;

@@ -120,6 +120,9 @@ public class CurveRoll: Control, ICurveRoll {
 		float closesLenth = float.PositiveInfinity;
 		foreach (int index in visibleItems.Keys) {
 			Control ctrl = visibleItems [index];
+			if (ctrl == null) {
+				continue;
+			}
 			var length = (ctrl.get_position () - newPos).sqrMagnitude;
 			if (length < closesLenth) {
 				closesLenth = length;

@@ -190,6 +190,8 @@ namespace Evrerel.Interface {
                     (imageSprite.material != null && ImageMaterial != null && !imageSprite.material.name.StartsWith(ImageMaterial.name))){
                     imageSprite.SetMaterial(ImageMaterial);
                 }
+                // The thumbnail it replaces is owned too.
+                DestroyTexture();
                 imageSprite.SetTexture(texture);
                 isDummy = false;
 
@@ -363,6 +365,7 @@ namespace Evrerel.Interface {
                         }
                         break;
                     case ScaleMode.ASPECT_FILLPIXELPERF_TO_FIT:
+                    case ScaleMode.ASPECT_FILLPIXELPERF_TO_FIT_CALINFO:
                         {
                             float ratioX = imageSize.x / size.x;
                             float ratioY = imageSize.y / size.y;

@@ -258,6 +258,10 @@ namespace Evrerel.StarWalk
             Resources.UnloadAsset(bumpTexture);
             Resources.UnloadAsset(cloudTexture);
             Resources.UnloadAsset(ringTexture);
+            // The renderers' own material copies are not freed with the object.
+            if (surfaceRenderer != null) Destroy(surfaceRenderer.material);
+            if (atmosphereRenderer != null) Destroy(atmosphereRenderer.material);
+            if (ringsRenderer != null) Destroy(ringsRenderer.material);
         }
     }
 }

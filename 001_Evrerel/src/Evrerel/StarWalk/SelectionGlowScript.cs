@@ -84,8 +84,13 @@ namespace Evrerel.StarWalk
 			int maxSize = Math.Max(Screen.width, Screen.height);
 			glowTexture = new RenderTexture(maxSize, maxSize, 0, RenderTextureFormat.ARGB32);
 
-			glowSprite.renderer.material.mainTexture = glowTexture;
+			glowSprite.GetComponent<Renderer>().material.mainTexture = glowTexture;
 			glowSprite.transform.localScale = new Vector3(maxSize, maxSize, 1.0f);
+		}
+
+		void OnDestroy() {
+			if (glowTexture != null)
+				Destroy(glowTexture);
 		}
 		
 		/// <summary>
@@ -152,7 +157,7 @@ namespace Evrerel.StarWalk
 					if (approximateLambda <= 8.0f * Control.PixelScale) {
 						// small object, we need to draw a dot.
 						objToGlow = glowCameraSprite;
-						objToGlow.renderer.material.mainTexture = dotObjectGlowTexture;
+						objToGlow.GetComponent<Renderer>().material.mainTexture = dotObjectGlowTexture;
 						
 						float glowSpriteSize = 75.0f * Control.PixelScale;
 						objToGlow.transform.localScale = new Vector3(glowSpriteSize, glowSpriteSize, 1.0f);
@@ -162,12 +167,12 @@ namespace Evrerel.StarWalk
 					}
 					// If a sun is selected, we increase a glow
 					if (objTypeNum.number == SkyCore.navigator.Sun.number) {
-						lensFlareRadius = objToGlow.GetComponent<LensFlare>().brightness;
+						lensFlareRadius = child.gameObject.GetComponent<LensFlare>().brightness;
 						InvalidateGlow();
 						if (lensFlareRadius > 0.0f) {
 							GameObject temp = objToGlow;
 							objToGlow = glowCameraSprite;
-							objToGlow.renderer.material.mainTexture = sunGlowTexture;
+							objToGlow.GetComponent<Renderer>().material.mainTexture = sunGlowTexture;
 							
 							// With a flare, the glow sprite is four times the x scale of the Sun's
 							// drawn object.
@@ -185,7 +190,7 @@ namespace Evrerel.StarWalk
 					float approximateDsoScreenRadius = selectionScript.ApproximateDsoScreenRadius(obj as DeepSpaceObject);
 					if (approximateDsoScreenRadius <= 8.0f * Control.PixelScale) {
 						objToGlow = glowCameraSprite;
-						objToGlow.renderer.material.mainTexture = dotObjectGlowTexture;
+						objToGlow.GetComponent<Renderer>().material.mainTexture = dotObjectGlowTexture;
 						
 						float glowSpriteSize = 75.0f * Control.PixelScale;
 						objToGlow.transform.localScale = new Vector3(glowSpriteSize, glowSpriteSize, 1.0f);
@@ -211,7 +216,7 @@ namespace Evrerel.StarWalk
 					segOverlay = STAR_GLOW_SPRITE_Z;
 					// Buffer 5 uses the sprite texture of buffer 4.
 					int buffer = star.buffer == 5 ? 4 : star.buffer;
-					objToGlow.renderer.material.mainTexture = starsScript.GetStarBufferSpriteTexture (buffer);
+					objToGlow.GetComponent<Renderer>().material.mainTexture = starsScript.GetStarBufferSpriteTexture (buffer);
 						
 					StarByte bytedStar = starsScript.GetStarByte(star.id);
 					float approximateScreenRadius = selectionScript.ApproximateStarScreenRadius(bytedStar, star.buffer);

@@ -11,12 +11,12 @@ namespace Evrerel.Sky.Network
             , CompleteDelegate complete)
         {
             // The prefix is upper-cased, so the search keys are always upper case.
-            var beginKey = findText.ToUpper();
+            var beginKey = findText.ToUpper().Replace("\\", "\\\\").Replace("\"", "\\\"");
             var endKey = beginKey+"\\uefff";
 
             string request = string.Format
                 ("http://satellites.couchdb.{0}/-/search?start_key=\"{1}\"&end_key=\"{2}\"&include_docs=true&limit={3}&skip={4}",
-                serverURL, beginKey, endKey, limit , skip);
+                serverURL, System.Uri.EscapeDataString(beginKey), System.Uri.EscapeDataString(endKey), limit , skip);
 
             return SendRequest
                 (request, null, complete, ParseRequest);
