@@ -25,7 +25,7 @@ public class RealityPlane : MonoBehaviour {
 		mf.sharedMesh.triangles = new int[6] {0, 1, 2, 2, 1, 3};
 		mf.sharedMesh.RecalculateBounds();
 
-		GetComponent<Renderer>().material = Resources.Load ("Materials/SimpleColored") as Material;
+		mr.material = Resources.Load ("Materials/SimpleColored") as Material;
 	}
 
 	public bool Opened {
