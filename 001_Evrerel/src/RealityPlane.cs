@@ -1,3 +1,5 @@
+using System.Collections;
+
 using UnityEngine;
 
 public class RealityPlane : MonoBehaviour {
@@ -34,7 +36,13 @@ public class RealityPlane : MonoBehaviour {
 		}
 		set {
 			if (value) {
-				Application.RequestUserAuthorization(UserAuthorization.WebCam);
+				AsyncOperation request = Application.RequestUserAuthorization(UserAuthorization.WebCam);
+				// While the permission prompt is up, the plane waits for the answer and opens then.
+				if (!request.isDone) {
+					gameObject.SetActive (true);
+					StartCoroutine (OpenWhenAnswered (request));
+					return;
+				}
 				// Without permission, or with no devices, the setter returns and the plane stays
 				// closed.
 				if (Application.HasUserAuthorization(UserAuthorization.WebCam)) {
@@ -68,6 +76,11 @@ public class RealityPlane : MonoBehaviour {
 				gameObject.SetActive (false);
 			}
 		}
+	}
+
+	IEnumerator OpenWhenAnswered (AsyncOperation request) {
+		yield return request;
+		Opened = Application.HasUserAuthorization(UserAuthorization.WebCam);
 	}
 
 	// Update is called once per frame

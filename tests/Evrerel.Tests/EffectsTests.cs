@@ -119,7 +119,6 @@ public class EffectsTests : IDisposable
 	public void RealityModeShowsTheBackCameraCoveringTheScreen()
 	{
 		GameHost.Setup(1920, 1080);
-		EngineHost.SetUserAuthorization(UserAuthorization.WebCam, true);
 		WebCamTexture.SetDevices(new WebCamDevice("Front", true), new WebCamDevice("Back", false));
 		WebCamTexture.HostVideoRotationAngle = 90;
 		GameHost.BuildSky();
@@ -128,7 +127,12 @@ public class EffectsTests : IDisposable
 		var camera = plane.GetComponent<RealityPlane>().realityCamera;
 		Assert.False(ui.RealityOpened);
 
+		// The first time, the plane opens once the permission prompt is answered.
 		ui.RealityOpened = true;
+		EngineHost.Frame();
+		Assert.False(ui.RealityOpened);
+		EngineHost.SetUserAuthorization(UserAuthorization.WebCam, true);
+		EngineHost.Frame();
 		EngineHost.Frame();
 
 		Assert.True(ui.RealityOpened);
@@ -155,6 +159,8 @@ public class EffectsTests : IDisposable
 		Assert.False(wct.isPlaying);
 		Assert.False(camera.gameObject.activeSelf || plane.activeSelf);
 		Assert.Null(plane.GetComponent<MeshRenderer>().material.mainTexture);
+		ui.RealityOpened = true;
+		Assert.True(ui.RealityOpened);
 	}
 
 	[Theory]

@@ -12,7 +12,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		static string data, persistent;
-		static readonly HashSet<UserAuthorization> granted = new HashSet<UserAuthorization>();
+		static readonly Dictionary<UserAuthorization, bool> answers = new Dictionary<UserAuthorization, bool>();
+		static readonly Dictionary<UserAuthorization, AsyncOperation> prompts = new Dictionary<UserAuthorization, AsyncOperation>();
 
 		// The game's folder: the directory named 001_Evrerel beside (or above) the running binaries.
 		public static string dataPath
@@ -46,24 +47,28 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
+		// The request stays pending, as while a permission prompt is up, until the host answers it.
 		public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
 		{
-			var op = new AsyncOperation();
-			op.progress = 1f;
-			op.isDone = true;
+			AsyncOperation op;
+			if (!prompts.TryGetValue(mode, out op))
+				prompts[mode] = op = new AsyncOperation { isDone = answers.ContainsKey(mode) };
 			return op;
 		}
 
-		public static bool HasUserAuthorization(UserAuthorization mode) { return granted.Contains(mode); }
+		public static bool HasUserAuthorization(UserAuthorization mode) { bool value; return answers.TryGetValue(mode, out value) && value; }
 
 		internal static void SetAuthorization(UserAuthorization mode, bool value)
 		{
-			if (value) granted.Add(mode); else granted.Remove(mode);
+			answers[mode] = value;
+			AsyncOperation op;
+			if (prompts.TryGetValue(mode, out op)) op.isDone = true;
 		}
 
 		internal static void Reset()
 		{
-			granted.Clear();
+			answers.Clear();
+			prompts.Clear();
 			targetFrameRate = -1;
 			backgroundLoadingPriority = ThreadPriority.BelowNormal;
 		}
