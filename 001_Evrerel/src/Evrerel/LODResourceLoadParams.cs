@@ -12,8 +12,8 @@ namespace Evrerel
 		public string ServerPrefix { get; set; }
 
 		public string UnityResourcePath { get; set; }
-		public string StreamingAsseetsAssetBundlePath { get; set; }
-		public string StreamingAsseetsFilePath { get; set; }
+		public string StreamingAssetsAssetBundlePath { get; set; }
+		public string StreamingAssetsFilePath { get; set; }
 
 		public string ServerAssetBundleUri { get; set;  }
 		public string ServerFileUri { get; set;  }

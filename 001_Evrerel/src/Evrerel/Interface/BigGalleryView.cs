@@ -60,9 +60,9 @@ public class BigGalleryView : Control {
 		pictureShareButton.OnButtonClick = Share;
 
 		// initialize image view
-		var ivob = transform.Find ("BigGalleryList");
-		if (ivob != null) {
-			listView = ivob.GetComponent <BigGalleryList> ();
+		var listViewTransform = transform.Find ("BigGalleryList");
+		if (listViewTransform != null) {
+			listView = listViewTransform.GetComponent <BigGalleryList> ();
 			listView.pictureProvider = pictureProvider;
 			listView.pictures = pictures;
 			listView.OnPictureClick = OnPictureClick;

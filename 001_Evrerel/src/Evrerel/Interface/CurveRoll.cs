@@ -117,15 +117,15 @@ public class CurveRoll: Control, ICurveRoll {
 		Vector2 newPos = (pos - screenCenter) / PixelScale;
 		// With no visible items, index 0 is not a key and nothing fires.
 		int closestIndex = 0;
-		float closesLenth = float.PositiveInfinity;
+		float closestLength = float.PositiveInfinity;
 		foreach (int index in visibleItems.Keys) {
 			Control ctrl = visibleItems [index];
 			if (ctrl == null) {
 				continue;
 			}
 			var length = (ctrl.get_position () - newPos).sqrMagnitude;
-			if (length < closesLenth) {
-				closesLenth = length;
+			if (length < closestLength) {
+				closestLength = length;
 				closestIndex = index;
 			}
 		}

@@ -294,8 +294,8 @@ namespace Evrerel.Interface {
                         {
                             float ratioX = imageSize.x / size.x;
                             float ratioY = imageSize.y / size.y;
-                            float ratioMax = Math.Min(ratioX, ratioY);
-                            Vector2 uv_size = new Vector2(ratioX / ratioMax, ratioY / ratioMax);
+                            float ratioMin = Math.Min(ratioX, ratioY);
+                            Vector2 uv_size = new Vector2(ratioX / ratioMin, ratioY / ratioMin);
                             imageSprite.uv_size = uv_size;
                             imageSprite.uv_left = (uv_size.x - 1f) / 2f;
                             imageSprite.uv_top = (uv_size.y - 1f) / 2f;

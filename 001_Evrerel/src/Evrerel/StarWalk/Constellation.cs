@@ -73,9 +73,9 @@ namespace Evrerel.StarWalk {
       // Because null is also the "not yet computed" marker, the lookup repeats on every read in
       // that case.
       if (comment == null) {
-        string rusTag = "syn_" + tag;
-        string str = Localization.Localize(rusTag);
-        comment = (rusTag != str) ? str : null;
+        string synonymKey = "syn_" + tag;
+        string str = Localization.Localize(synonymKey);
+        comment = (synonymKey != str) ? str : null;
       }
       return comment;
     }}

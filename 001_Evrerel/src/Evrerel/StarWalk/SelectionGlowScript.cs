@@ -126,7 +126,7 @@ namespace Evrerel.StarWalk
 			float lensFlareRadius = 0.0f;
 			float scale = skyViewer.Scale;
 			float solarObjZRot = 0.0f;
-			float segOverlay = 0.0f;
+			float glowSpriteZ = 0.0f;
 			int rt = glowTexture.GetNativeTextureID();
 			// A zero native id is treated as a texture without contents, so the glow is redrawn.
 			if (rt == 0) {
@@ -146,15 +146,15 @@ namespace Evrerel.StarWalk
 				case SkyObjectType.Dwarf:
 				case SkyObjectType.Comet:
 					SolarGameObject solarGameObject = solarScript.GetSolarGameObject (obj.id);
-					Transform child = ((Transform)solarGameObject.gameObject.transform).Cast<Transform> ().FirstOrDefault ();
+					Transform child = solarGameObject.gameObject.transform.Cast<Transform> ().FirstOrDefault ();
 					objToGlow = child.gameObject;
-					segOverlay = objToGlow.transform.localPosition.z + GLOW_SPRITE_EPS;
+					glowSpriteZ = objToGlow.transform.localPosition.z + GLOW_SPRITE_EPS;
 					solarObjZRot = objToGlow.transform.localRotation.eulerAngles.z;
 					objCam = hudCamera;
-					float approximateLambda = selectionScript.ApproximateSolarObjectScreenRadius(obj as SolarObject);
+					float approximateSolarObjectScreenRadius = selectionScript.ApproximateSolarObjectScreenRadius(obj as SolarObject);
 					// Bodies up to 8 px (times PixelScale) in radius get a fixed 75 px dot sprite
 					// instead of their own mesh.
-					if (approximateLambda <= 8.0f * Control.PixelScale) {
+					if (approximateSolarObjectScreenRadius <= 8.0f * Control.PixelScale) {
 						// small object, we need to draw a dot.
 						objToGlow = glowCameraSprite;
 						objToGlow.GetComponent<Renderer>().material.mainTexture = dotObjectGlowTexture;
@@ -186,7 +186,7 @@ namespace Evrerel.StarWalk
 				case SkyObjectType.DeepSpace:
 					DeepSpaceObject deepSpaceObject = obj as DeepSpaceObject;
 					objToGlow = deepSpaceObject.gameObject;
-					segOverlay = DSO_GLOW_SPRITE_Z;
+					glowSpriteZ = DSO_GLOW_SPRITE_Z;
 					float approximateDsoScreenRadius = selectionScript.ApproximateDsoScreenRadius(obj as DeepSpaceObject);
 					if (approximateDsoScreenRadius <= 8.0f * Control.PixelScale) {
 						objToGlow = glowCameraSprite;
@@ -206,14 +206,14 @@ namespace Evrerel.StarWalk
 					break;
 				case SkyObjectType.Satellite:
 					objToGlow = satellitesScript.GetGameObject (obj.id).gameObject;
-					segOverlay = objToGlow.transform.localPosition.z + GLOW_SPRITE_EPS;
+					glowSpriteZ = objToGlow.transform.localPosition.z + GLOW_SPRITE_EPS;
 					objCam = hudCamera;
 					solarObjZRot = objToGlow.transform.localRotation.eulerAngles.z;
 					break;
 				case SkyObjectType.Star:
 					Star star = obj as Star;
 					objToGlow = glowCameraSprite;
-					segOverlay = STAR_GLOW_SPRITE_Z;
+					glowSpriteZ = STAR_GLOW_SPRITE_Z;
 					// Buffer 5 uses the sprite texture of buffer 4.
 					int buffer = star.buffer == 5 ? 4 : star.buffer;
 					objToGlow.GetComponent<Renderer>().material.mainTexture = starsScript.GetStarBufferSpriteTexture (buffer);
@@ -223,7 +223,7 @@ namespace Evrerel.StarWalk
 					float minSize = 48.0f * Control.PixelScale;
 					// Brighter buffers get larger sprites, e.g. 6 buffers and buffer 2 scale the
 					// radius by 4^0.3 ≈ 1.52, never below 48 px times PixelScale.
-					approximateScreenRadius = Mathf.Max (minSize, approximateScreenRadius * Mathf.Pow ((float)(starsScript.StarBuffers.Length - star.buffer), 0.3f));
+					approximateScreenRadius = Mathf.Max (minSize, approximateScreenRadius * Mathf.Pow (starsScript.StarBuffers.Length - star.buffer, 0.3f));
 					objToGlow.transform.localScale = new Vector3 (approximateScreenRadius, approximateScreenRadius, 1.0f);						
 					objToGlow.transform.position = new Vector3(objScreenPos.x, objScreenPos.y, 1.0f);
 					needDrawGlowCameraSprite = true;
@@ -260,7 +260,7 @@ namespace Evrerel.StarWalk
 				glowSprite.transform.localPosition = trs.CalcPosition ();
 				// Only z is replaced: the object's z plus the offset for solar bodies and
 				// satellites, or a fixed z for stars and deep-sky objects.
-				glowSprite.transform.localPosition = new Vector3(glowSprite.transform.localPosition.x, glowSprite.transform.localPosition.y, segOverlay);
+				glowSprite.transform.localPosition = new Vector3(glowSprite.transform.localPosition.x, glowSprite.transform.localPosition.y, glowSpriteZ);
 				glowSprite.transform.localRotation = trs.CalcRotation ();
 			}
 			if (!needDrawing)

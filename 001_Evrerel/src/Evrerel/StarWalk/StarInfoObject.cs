@@ -50,8 +50,8 @@ namespace Evrerel.StarWalk
                 var star = ObjectsDB.GetStarObject(selected.number);
                 var color = SkyUtils.ColorFromBV(star.bv);
 
-                var sufraceGM = mainObject.transform.Find("Surface").gameObject;
-                var surfaceRenderer = sufraceGM.GetComponent<Renderer>();
+                var surfaceObject = mainObject.transform.Find("Surface").gameObject;
+                var surfaceRenderer = surfaceObject.GetComponent<Renderer>();
 
                 surfaceRenderer.material.SetColor("_Color", color);
 
