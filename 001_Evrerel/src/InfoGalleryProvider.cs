@@ -82,7 +82,7 @@ public class InfoGalleryProvider : PictureProvider
 		}
 		if (isThumb) {
 			//adjust size to be close to thumb size
-			float proportion = (float)bestSize.Value.x/(float)bestSize.Value.y;
+			float proportion = (float)bestSize.Value.x/bestSize.Value.y;
 			// Target short side in pixels. For example, a 4:3 thumb width of 210 at pixel scale 2
 			// gives 420.
 			int requiredSizeValue = (int)(ThumbSize.x*Utils.PixelScale(1)); //approximaton in px
@@ -92,7 +92,7 @@ public class InfoGalleryProvider : PictureProvider
 				// Only sizes within 0.05 of the chosen aspect ratio compete. If none match, the
 				// screen-fit choice stands. With <=, a later size wins a tie.
 				if (sizeDiffValue <= minSizeDiffValue &&
-					Mathf.Abs((float)size.x/(float)size.y - proportion) < 0.05f)
+					Mathf.Abs((float)size.x/size.y - proportion) < 0.05f)
 				{
 					bestSize = size;
 					minSizeDiffValue = sizeDiffValue;
@@ -108,7 +108,7 @@ public class InfoGalleryProvider : PictureProvider
 		if (isThumb) {
 			// The placeholder bucket is picked by scaled thumb width. For example, 142 at scale 1
 			// falls below 158, giving dummy_142.
-			float displaySide =  (float)ThumbSize.x*Utils.PixelScale(1);
+			float displaySide =  ThumbSize.x*Utils.PixelScale(1);
 			if (displaySide < 158f) {
 				return "Textures/Gallery/dummy_" + 142;
 			}
@@ -172,8 +172,8 @@ public class InfoGalleryProvider : PictureProvider
             if (!imageSize.HasValue) {
                 //either width or height will be longer anyway
                 imageSize = new Vector2(
-                    (float)Math.Max(Screen.width, Screen.height),
-                    (float)Math.Min(Screen.width, Screen.height) );
+                    Math.Max(Screen.width, Screen.height),
+                    Math.Min(Screen.width, Screen.height) );
             }
             return imageSize.Value;
         }

@@ -184,7 +184,7 @@ namespace Evrerel.StarWalk
                 dir = QuaternionD.AngleAxis(angle, viewVerticalAxe) * selectedObject.direction;
             }
 
-            skyViewer.SetObserverCamera((Vector3)dir, selectedObject.InfoScale, true,
+            skyViewer.SetObserverCamera(dir, selectedObject.InfoScale, true,
                 delegate (float progress)
                 {
                     selection.MarkAlpha = 1 - progress;
@@ -314,7 +314,7 @@ namespace Evrerel.StarWalk
             // 2·atan(tan 22.5° · 0.5625) ≈ 26.2°. Portrait screens keep the value unchanged.
             if (Screen.width > Screen.height)
             {
-                fov = 114.59156f * Mathf.Atan(Mathf.Tan(fov * 0.017453292f / 2.0f) * Screen.height / Screen.width);
+                fov = 114.59156f * Mathf.Atan(Mathf.Tan(fov * Mathf.Deg2Rad / 2.0f) * Screen.height / Screen.width);
             }
 
             return fov;

@@ -205,12 +205,9 @@ namespace Evrerel.StarWalk
             atmosphereRenderer.material.mainTextureScale = new Vector2(1, atmoQ);
             atmosphereRenderer.material.mainTextureOffset = new Vector2(1, (0.5f - 0.5f * atmoQ));
 
-            Vector3 dir = transform.InverseTransformDirection(lightDirection).normalized;
-            dir = Quaternion.Inverse(atmosphere.transform.localRotation) * (lightDirection.normalized);
+            Vector3 dir = Quaternion.Inverse(atmosphere.transform.localRotation) * (lightDirection.normalized);
 
-            Color dirc = new Color(dir.x, dir.y, dir.z, 1);
-            Vector4 dirv = dirc;
-            atmosphereRenderer.material.SetVector("_LightPos", dirv);
+            atmosphereRenderer.material.SetVector("_LightPos", new Vector4(dir.x, dir.y, dir.z, 1));
 
         }
 
@@ -229,10 +226,10 @@ namespace Evrerel.StarWalk
             // Brightness from the light's slope over the ring plane, at least 0.1, then +0.3
             // capped at 1. Light in the plane gives 0.4. Light 30° above the plane gives 0.866 +
             // 0.3, capped to 1.
-            var kasa = Mathf.Max(0.1f, Mathf.Abs(lightDir.y) / Mathf.Sqrt(lightDir.z * lightDir.z + lightDir.x * lightDir.x) * 1.5f);
-            kasa = Mathf.Min(kasa + 0.3f, 1);
+            var ringBrightness = Mathf.Max(0.1f, Mathf.Abs(lightDir.y) / Mathf.Sqrt(lightDir.z * lightDir.z + lightDir.x * lightDir.x) * 1.5f);
+            ringBrightness = Mathf.Min(ringBrightness + 0.3f, 1);
 
-            ringsRenderer.material.color = new Color(kasa, kasa, kasa);
+            ringsRenderer.material.color = new Color(ringBrightness, ringBrightness, ringBrightness);
         }
 
         protected override void UpdateObject()

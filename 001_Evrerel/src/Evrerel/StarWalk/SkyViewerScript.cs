@@ -109,7 +109,7 @@ namespace Evrerel.StarWalk
 
         public void SetObserverCamera(SkyObject target, float scale, Action<float> onProgress, Action onFinish)
         {
-            SetObserverCamera((Vector3)target.direction, scale, true, onProgress, onFinish, moveDuration);
+            SetObserverCamera(target.direction, scale, true, onProgress, onFinish, moveDuration);
         }
 
         void Update()

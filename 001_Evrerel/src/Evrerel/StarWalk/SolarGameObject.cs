@@ -15,7 +15,7 @@ namespace Evrerel.StarWalk
             get
             {
                 Vector3D d = planet.direction;
-                Vector3 north = skyCamera.transform.InverseTransformDirection((Vector3)(Vector3D.up - d * d.y).normalized);
+                Vector3 north = skyCamera.transform.InverseTransformDirection((Vector3D.up - d * d.y).normalized);
                 return Mathf.Atan2(-north.x, north.y) * Mathf.Rad2Deg;
             }
         }
