@@ -30,11 +30,11 @@ namespace Evrerel.StarWalk
         }
 
         // The value is rounded to whole seconds first, so 59.5 seconds carry into the next minute.
-        static string Sexagesimal(double value, string a, string b, string c, bool sign)
+        static string Sexagesimal(double value, string wholeMark, string minuteMark, string secondMark, bool sign)
         {
             long total = (long)Math.Round(Math.Abs(value) * 3600, MidpointRounding.AwayFromZero);
             string prefix = (value < 0 && total > 0) ? "-" : (sign ? "+" : string.Empty);
-            return prefix + (total / 3600) + a + (total / 60 % 60) + b + (total % 60) + c;
+            return prefix + (total / 3600) + wholeMark + (total / 60 % 60) + minuteMark + (total % 60) + secondMark;
         }
     }
 }

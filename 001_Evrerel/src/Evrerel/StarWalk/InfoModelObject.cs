@@ -66,9 +66,9 @@ namespace Evrerel.StarWalk
         // diameter plus twice the overlay.
         public void PlaceObjectBeforeCamera(float scale, float overlay, Transform target)
         {
-            var camera = infoCamera.transform;
+            var cameraTransform = infoCamera.transform;
             target.position = Center();
-            target.rotation = Quaternion.LookRotation(target.position - camera.position, camera.up);
+            target.rotation = Quaternion.LookRotation(target.position - cameraTransform.position, cameraTransform.up);
             float size = 2 * (scale + overlay);
             var p = target.parent;
             target.localScale = Vector3.one * (p != null ? size / p.lossyScale.x : size);

@@ -65,9 +65,9 @@ namespace Evrerel.StarWalk
             for (int i = 0; i < 6; i++) k[i] = elements[i] + rates[i] * t;
             double a = k[0], e = k[1], inc = k[2] * rad, node = k[5] * rad, peri = (k[4] - k[5]) * rad;
             double m = ((k[3] - k[4]) % 360) * rad;
-            double ecc = m;
-            for (int i = 0; i < 20; i++) ecc -= (ecc - e * Math.Sin(ecc) - m) / (1 - e * Math.Cos(ecc));
-            double xp = a * (Math.Cos(ecc) - e), yp = a * Math.Sqrt(1 - e * e) * Math.Sin(ecc);
+            double eccentricAnomaly = m;
+            for (int i = 0; i < 20; i++) eccentricAnomaly -= (eccentricAnomaly - e * Math.Sin(eccentricAnomaly) - m) / (1 - e * Math.Cos(eccentricAnomaly));
+            double xp = a * (Math.Cos(eccentricAnomaly) - e), yp = a * Math.Sqrt(1 - e * e) * Math.Sin(eccentricAnomaly);
             double cw = Math.Cos(peri), sw = Math.Sin(peri), cn = Math.Cos(node), sn = Math.Sin(node), ci = Math.Cos(inc);
             return Navigator.FromEcliptic(
                 (cw * cn - sw * sn * ci) * xp + (-sw * cn - cw * sn * ci) * yp,
