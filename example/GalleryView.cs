@@ -1,4 +1,4 @@
-// The host's part: the sky scene's gallery view, the inactive BigGalleryView tree under /Interface (DESIGN.md 3).
+// The host's part: the sky scene's gallery view, the inactive BigGalleryView tree under /Interface.
 using System.Reflection;
 using Evrerel.Interface;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The host's part: the scenes, prefabs and placeholder art that the Unity player would hold (DESIGN.md 3).
+// The host's part: the scenes, prefabs and placeholder art that the Unity player would hold.
 using System;
 using System.Reflection;
 using Evrerel.StarWalk;
@@ -96,9 +96,9 @@ public static partial class GameHost
 		var constellations = Make("Constellations", sky.transform);
 		UnityEngine.Object prefab;
 		EngineHost.TryGetAsset("Prefabs/Constellation", out prefab);
-		var cs = constellations.AddComponent<ConstellationsScript>();
-		cs.prefab = (GameObject)prefab;
-		cs.mainCamera = mainCamera;
+		var constellationsScript = constellations.AddComponent<ConstellationsScript>();
+		constellationsScript.prefab = (GameObject)prefab;
+		constellationsScript.mainCamera = mainCamera;
 		Make("DSO", sky.transform, typeof(DSOScript));
 
 		var hudCamera = MakeCamera("HudCamera", null, 2);
@@ -131,12 +131,11 @@ public static partial class GameHost
 		var realityCamera = MakeCamera("RealityCamera", null, -1);
 		realityCamera.orthographic = true;
 		realityCamera.gameObject.SetActive(false);
-		var realityPlane = Make("RealityPlane", null, typeof(MeshFilter), typeof(MeshRenderer));
-		var rp = realityPlane.AddComponent<RealityPlane>();
-		rp.realityCamera = realityCamera;
+		var realityPlane = Make("RealityPlane", null, typeof(MeshFilter), typeof(MeshRenderer)).AddComponent<RealityPlane>();
+		realityPlane.realityCamera = realityCamera;
 
 		var interfaceObject = Make("Interface", null);
-		interfaceObject.AddComponent<InterfaceScript>().realityPlane = rp;
+		interfaceObject.AddComponent<InterfaceScript>().realityPlane = realityPlane;
 		BuildGallery(interfaceObject);
 		BuildSkyExtras(sky);
 	}

@@ -88,8 +88,7 @@ namespace SkyDataServer
                 Send(stream, 304, "Not Modified", lastModified, null);
                 return;
             }
-            byte[] body = File.ReadAllBytes(file);
-            Send(stream, 200, "OK", lastModified, body);
+            Send(stream, 200, "OK", lastModified, File.ReadAllBytes(file));
         }
 
         static void Send(Stream stream, int status, string reason, string headers, byte[] body)

@@ -40,7 +40,7 @@ public class DetailModeTests : System.IDisposable
 		viewer.Show();
 		Assert.True(EngineHost.RunUntil(delegate { return States.isInfoMode; }, 100));
 		Assert.Equal(obj.InfoScale, sky.Scale, 4);
-		Assert.True(Vector3.Angle(sky.ObserverDirection, (Vector3)obj.direction) < 0.01f);
+		Assert.True(Vector3.Angle(sky.ObserverDirection, obj.direction) < 0.01f);
 		T model = null;
 		EngineHost.RunUntil(delegate
 		{
@@ -93,7 +93,7 @@ public class DetailModeTests : System.IDisposable
 		var planet = Open<PlanetInfoObject>(mars);
 		Assert.Equal(LayerMask.NameToLayer("Info"), planet.surface.layer);
 		Assert.Equal("Planets/Bump", planet.surface.GetComponent<Renderer>().material.shader.name);
-		Assert.True(Vector3.Angle(planet.baseRotation * (Vector3)mars.direction, Vector3.forward) < 0.1f);
+		Assert.True(Vector3.Angle(planet.baseRotation * mars.direction, Vector3.forward) < 0.1f);
 		Assert.True(Vector3.Angle(planet.lightDirection, -(Vector3)mars.position) < 0.1f);
 		Assert.True(Vector3.Angle(planet.transform.position - infoCamera.transform.position, viewer.transform.forward) < 0.1f);
 		Assert.False(main.enabled || hud.gameObject.activeSelf || flare.activeSelf || mark.activeSelf);
@@ -240,7 +240,7 @@ public class DetailModeTests : System.IDisposable
 		// With the zenith at the celestial north pole, the sprite's north is the screen's up.
 		var saturn = ObjectsDB.GetPlanet("Saturn");
 		SkyCore.navigator.latitude = 90;
-		sky.ObserverDirection = (Vector3)saturn.direction;
+		sky.ObserverDirection = saturn.direction;
 		Assert.Equal(0, solar.GetSolarGameObject(saturn.id).SpriteAngle, 1);
 	}
 }

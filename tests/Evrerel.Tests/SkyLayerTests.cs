@@ -10,7 +10,7 @@ using Xunit;
 
 public class SkyLayerTests
 {
-	const string Small = "http://content.sky-data.example/dso/small/";
+	const string SmallDsoUrl = "http://content.sky-data.example/dso/small/";
 
 	// Frames with real time between them, for the downloads.
 	static bool Wait(Func<bool> done)
@@ -39,7 +39,7 @@ public class SkyLayerTests
 	static void Look(int constellation)
 	{
 		var viewer = GameObject.Find("/SkyViewer").GetComponent<SkyViewerScript>();
-		viewer.SetObserverCamera((Vector3)SkyCore.objects.constellations[constellation].direction, 0.2f, false, delegate { }, delegate { }, 0);
+		viewer.SetObserverCamera(SkyCore.objects.constellations[constellation].direction, 0.2f, false, delegate { }, delegate { }, 0);
 	}
 
 	static void SetLayers(bool lines, bool image)
@@ -154,7 +154,7 @@ public class SkyLayerTests
 		// Each sprite is a quad on its direction facing the origin, with the atlas UVs.
 		var mesh = layer.Find("M31").GetComponent<MeshFilter>().sharedMesh;
 		Vector3 centre = (mesh.vertices[0] + mesh.vertices[3]) / 2, v = mesh.vertices[mesh.triangles[0]];
-		Assert.True(Vector3.Angle(centre, (Vector3)SkyCore.objects.deepSpaceObjects[0].direction) < 0.01f);
+		Assert.True(Vector3.Angle(centre, SkyCore.objects.deepSpaceObjects[0].direction) < 0.01f);
 		Assert.True(Vector3.Dot(Vector3.Cross(mesh.vertices[mesh.triangles[1]] - v, mesh.vertices[mesh.triangles[2]] - v), centre) < 0);
 		Assert.Equal(new Vector2(1, 1), mesh.uv[3]);
 
@@ -180,11 +180,11 @@ public class SkyLayerTests
 		string folder = Directory.CreateDirectory(TempFolder()).FullName;
 		string file = Path.Combine(folder, "M13.png"), missing = Path.Combine(folder, "None.png");
 		var statuses = new List<DownloadFile.DownloadStatus>();
-		DownloadFile.EnqueueLoadWithCheck(new Uri(Small + "None.png"), missing, statuses.Add);
+		DownloadFile.EnqueueLoadWithCheck(new Uri(SmallDsoUrl + "None.png"), missing, statuses.Add);
 		// A saved file older than the served one is fetched again.
 		File.WriteAllBytes(file, new byte[] { 1 });
 		File.SetLastWriteTimeUtc(file, new DateTime(2000, 1, 1));
-		DownloadFile.EnqueueLoadWithCheck(new Uri(Small + "M13.png"), file, statuses.Add);
+		DownloadFile.EnqueueLoadWithCheck(new Uri(SmallDsoUrl + "M13.png"), file, statuses.Add);
 		Assert.True(Wait(delegate { return statuses.Count == 2; }));
 		Assert.Equal(new[] { DownloadFile.DownloadStatus.Failed, DownloadFile.DownloadStatus.Complete }, statuses);
 		Assert.False(File.Exists(missing));

@@ -58,7 +58,7 @@ public class UiTests
 		EngineHost.Frame();
 	}
 
-	static Touch T(float x, float dx, TouchPhase phase)
+	static Touch TouchAt(float x, float dx, TouchPhase phase)
 	{
 		return new Touch { position = new Vector2(x, 360), deltaPosition = new Vector2(dx, 0), deltaTime = 0.25f, phase = phase };
 	}
@@ -170,11 +170,11 @@ public class UiTests
 		root.Layout(null);
 		EngineHost.SetMouse(new Vector2(540, 360));
 		EngineHost.SetMouseButton(0, true);
-		EngineHost.SetTouches(T(540, 4, TouchPhase.Moved), T(740, -4, TouchPhase.Moved));
+		EngineHost.SetTouches(TouchAt(540, 4, TouchPhase.Moved), TouchAt(740, -4, TouchPhase.Moved));
 		EngineHost.Frame();
-		EngineHost.SetTouches(T(530, 0, TouchPhase.Moved), T(750, 0, TouchPhase.Stationary));
+		EngineHost.SetTouches(TouchAt(530, 0, TouchPhase.Moved), TouchAt(750, 0, TouchPhase.Stationary));
 		EngineHost.Frame();
-		EngineHost.SetTouches(T(520, 0, TouchPhase.Ended), T(760, 0, TouchPhase.Stationary));
+		EngineHost.SetTouches(TouchAt(520, 0, TouchPhase.Ended), TouchAt(760, 0, TouchPhase.Stationary));
 		EngineHost.Frame();
 		Mouse(540, 360, 0, false);
 		Assert.Equal(new[] { "move2 4 -4", "move2 -10 10", "slide2 -40" }, probe.Log);
