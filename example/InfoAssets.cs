@@ -1,4 +1,4 @@
-// The host's part for detail mode: info model prefabs and their model bundles; the planet textures ship under 001_Evrerel/Resources.
+// The host's part for detail mode: info model prefabs and their model bundles; the planet textures ship under Evrerel/Resources.
 using Evrerel.StarWalk;
 using UnityEngine;
 

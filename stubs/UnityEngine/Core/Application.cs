@@ -15,7 +15,7 @@ namespace UnityEngine
 		static readonly Dictionary<UserAuthorization, bool> answers = new Dictionary<UserAuthorization, bool>();
 		static readonly Dictionary<UserAuthorization, AsyncOperation> prompts = new Dictionary<UserAuthorization, AsyncOperation>();
 
-		// The game's folder: the directory named 001_Evrerel beside (or above) the running binaries.
+		// The game's folder: the directory named Evrerel beside (or above) the running binaries.
 		public static string dataPath
 		{
 			get
@@ -23,7 +23,7 @@ namespace UnityEngine
 				if (data == null)
 				{
 					for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-						if (Directory.Exists(Path.Combine(d.FullName, "001_Evrerel"))) { data = Path.Combine(d.FullName, "001_Evrerel"); break; }
+						if (Directory.Exists(Path.Combine(d.FullName, "Evrerel"))) { data = Path.Combine(d.FullName, "Evrerel"); break; }
 					if (data == null) data = AppContext.BaseDirectory;
 				}
 				return data;
