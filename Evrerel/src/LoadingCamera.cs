@@ -30,7 +30,7 @@ public class LoadingCamera : Evrerel.Interface.Control
 	/// <summary>
 	/// タイマーのインターバル。
 	/// </summary>
-	float timerBorder = 0f;
+	float timerInterval = 0f;
 
 	/// <summary>
 	/// タイマーで実行されるアクション。
@@ -88,7 +88,7 @@ public class LoadingCamera : Evrerel.Interface.Control
 	public void ResetTimer(Action action, float seconds)
 	{
 		this.timerAction = action;
-		this.timerBorder = seconds;
+		this.timerInterval = seconds;
 		this.timer = 0f;
 		this.lastTime = 0f;
 	}
@@ -110,7 +110,7 @@ public class LoadingCamera : Evrerel.Interface.Control
 		float deltaTime = (0 == this.lastTime ? 0 : currentTime - this.lastTime);
 		this.timer += deltaTime;
 		this.lastTime = currentTime;
-		if (this.timer > this.timerBorder)
+		if (this.timer > this.timerInterval)
 		{
 			// The action is cleared after raising, so it runs only once per ResetTimer call.
 			this.timerAction.Raise();

@@ -143,11 +143,11 @@ public class CurveRoll: Control, ICurveRoll {
 	
 	public override void OnMove (Vector2 pos, Vector2 deltaPos)
 	{
-		float newProgress = NearestProgress (pos - deltaPos);
+		float previousProgress = NearestProgress (pos - deltaPos);
 		float progress = NearestProgress (pos);
 		
 		// The previous point minus the current one, so the content follows the finger.
-		float delta = (newProgress - progress) * VisibleCount;
+		float delta = (previousProgress - progress) * VisibleCount;
 		scrollPosition += delta;
 		if (delta != 0 && Time.deltaTime != 0) {
 			scrollSpeed = delta / Time.deltaTime;
@@ -163,10 +163,10 @@ public class CurveRoll: Control, ICurveRoll {
 	
 	public override void OnSlide (Vector2 pos, Vector2 deltaPos, float deltaTime)
 	{
-		float newProgress = NearestProgress (pos - deltaPos);
+		float previousProgress = NearestProgress (pos - deltaPos);
 		float progress = NearestProgress (pos);
-		if (newProgress != progress && deltaTime != 0) {
-			scrollSpeed = (newProgress - progress) * VisibleCount / deltaTime;
+		if (previousProgress != progress && deltaTime != 0) {
+			scrollSpeed = (previousProgress - progress) * VisibleCount / deltaTime;
 		}
 		// Overwrites the speed so that speed / friction lands exactly on the nearest whole item.
 		// The measured speed above only shifts which item that is.

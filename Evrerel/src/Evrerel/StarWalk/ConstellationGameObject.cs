@@ -109,8 +109,8 @@ namespace Evrerel.StarWalk {
     public void UpdateBrightness (float value, float linesAlpha, float imageAlpha, Color linesColor, Color imageColor, bool colorHasChanged) {
       // While artwork is enabled but its texture is not loaded yet, brightness heads to 0. Lines
       // and image share this value, so the lines wait for the artwork, unless it failed to load.
-      float targetposition = (!States.isConstellationImageVisible || imageTexture != null || loadingError) ? value : 0.0f;
-      MathLib.MathEx.go_to(ref brightness, targetposition, Time.deltaTime);
+      float targetBrightness = (!States.isConstellationImageVisible || imageTexture != null || loadingError) ? value : 0.0f;
+      MathLib.MathEx.go_to(ref brightness, targetBrightness, Time.deltaTime);
       // This combines the animated fade with the zoom-dependent ImageBrightness.
       constellation.brightness = brightness * constellationBrightness;
       UpdateLinesBrightness(value, linesAlpha * constellation.brightness, linesColor, colorHasChanged);

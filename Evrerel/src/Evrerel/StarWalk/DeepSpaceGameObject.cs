@@ -12,7 +12,7 @@ namespace Evrerel.StarWalk {
     private DeepSpaceObject dso;
 
     [SerializeField] private Renderer thisRenderer;
-    bool isUsedShaderMaterial = true;
+    bool isUsedSharedMaterial = true;
 
     override public SkyObject SkyObject {
       get { return dso; }
@@ -49,7 +49,7 @@ namespace Evrerel.StarWalk {
       }
       // From here on, the renderer uses its own material instance, so UpdateColor must go through
       // material.
-      isUsedShaderMaterial = false;
+      isUsedSharedMaterial = false;
     }
 
     void CreateMesh () {
@@ -69,7 +69,7 @@ namespace Evrerel.StarWalk {
     }
 
     public void UpdateColor (Color color) {
-      if (!isUsedShaderMaterial) {
+      if (!isUsedSharedMaterial) {
         thisRenderer.material.SetColor("_Color", color);
       } else {
         thisRenderer.sharedMaterial.SetColor("_Color", color);

@@ -127,9 +127,9 @@ namespace Evrerel.StarWalk
 			float scale = skyViewer.Scale;
 			float solarObjZRot = 0.0f;
 			float glowSpriteZ = 0.0f;
-			int rt = glowTexture.GetNativeTextureID();
+			int glowTextureId = glowTexture.GetNativeTextureID();
 			// A zero native id is treated as a texture without contents, so the glow is redrawn.
-			if (rt == 0) {
+			if (glowTextureId == 0) {
 				InvalidateGlow();
 			}
 			if (objTypeNum.type != lastSelectedObjType || objTypeNum.number != lastSelectedObjNum)
@@ -170,13 +170,13 @@ namespace Evrerel.StarWalk
 						lensFlareRadius = child.gameObject.GetComponent<LensFlare>().brightness;
 						InvalidateGlow();
 						if (lensFlareRadius > 0.0f) {
-							GameObject temp = objToGlow;
+							GameObject sunObject = objToGlow;
 							objToGlow = glowCameraSprite;
 							objToGlow.GetComponent<Renderer>().material.mainTexture = sunGlowTexture;
 							
 							// With a flare, the glow sprite is four times the x scale of the Sun's
 							// drawn object.
-							float glowSpriteSize = temp.transform.localScale.x * 4.0f;
+							float glowSpriteSize = sunObject.transform.localScale.x * 4.0f;
 							objToGlow.transform.localScale = new Vector3(glowSpriteSize, glowSpriteSize, 1.0f);							
 							objToGlow.transform.position = new Vector3(objScreenPos.x, objScreenPos.y, 1.0f);
 							needDrawGlowCameraSprite = true;
